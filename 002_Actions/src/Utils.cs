@@ -1,0 +1,27 @@
+public class Utils
+{
+    /// <summary>
+    /// Each method delegates to UtilsAndroid with the same arguments, so behaviour matches that
+    /// class.
+    /// </summary>
+    public static bool IsAppInstalled(string identifier)
+    {
+        return UtilsAndroid.IsAppInstalled(identifier);
+    }
+    public static void OpenApp(string identifier)
+    {
+        UtilsAndroid.OpenApp(identifier);
+    }
+    public static void OpenFacebook(string pageId, string pageName)
+    {
+        UtilsAndroid.OpenFacebook(pageId, pageName);
+    }
+    public static void FinishActivity()
+    {
+        UtilsAndroid.FinishActivity();
+    }
+    public static void ShowToast(string message)
+    {
+        UtilsAndroid.ShowToast(message);
+    }
+}
