@@ -1,0 +1,56 @@
+// Stand-in for Unity's Android bridge: no device here, so every Java call is printed as one line and kept in AndroidJavaObject.Calls.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        /// <summary>Every call made, as printed (e.g. "android: com.x.Y.submitScore(LEADERBOARD, 12)"); the host and tests read and clear it.</summary>
+        public static readonly List<string> Calls = new List<string>();
+        readonly string className;
+
+        private protected AndroidJavaObject(string className, bool quiet) { this.className = className; }
+        public AndroidJavaObject(string className, params object[] args) : this(className, true) { Log("new " + className, args); }
+
+        static void Log(string what, object[] args)
+        {
+            string line = "android: " + what + (args == null ? "" : "(" + string.Join(", ", args.Select(Show)) + ")");
+            Calls.Add(line);
+            Console.WriteLine(line);
+        }
+        static string Show(object a) => a switch { null => "null", AndroidJavaObject o => o.className, AndroidJavaProxy p => p.javaInterface.className, _ => a.ToString() };
+
+        /// <summary>The answer of a typed call: a Java object stands for the member it came from; the file bridge's
+        /// directories are real folders; anything else is the type's default.</summary>
+        T Answer<T>(string member)
+        {
+            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + member, true);
+            string dir = member == "getDocumentDirectory" ? Application.persistentDataPath
+                : member == "getTemporaryDirectory" ? Path.Combine(Path.GetTempPath(), "android-cache") : null;
+            if (dir == null || typeof(T) != typeof(string)) return default;
+            Directory.CreateDirectory(dir);
+            return (T)(object)dir;
+        }
+
+        public void Call(string methodName, params object[] args) => Log(className + "." + methodName, args);
+        public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return Answer<T>(methodName); }
+        public void CallStatic(string methodName, params object[] args) => Log(className + "." + methodName, args);
+        public T CallStatic<T>(string methodName, params object[] args) { CallStatic(methodName, args); return Answer<T>(methodName); }
+        public T GetStatic<T>(string fieldName) { Log(className + "." + fieldName, null); return Answer<T>(fieldName); }
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className, true) { }
+    }
+
+    public class AndroidJavaProxy
+    {
+        public readonly AndroidJavaClass javaInterface;
+        public AndroidJavaProxy(string javaInterface) { this.javaInterface = new AndroidJavaClass(javaInterface); }
+    }
+}
