@@ -1,5 +1,6 @@
 [System.Serializable]
 public partial class JSDebugNode : UnityEngine.MonoBehaviour {
+	public string code;
 	public JSDebugNode () {
 		// Unity deserializes saved fields after construction, so this template only appears on
 		// newly added components.
@@ -10,7 +11,10 @@ public partial class JSDebugNode : UnityEngine.MonoBehaviour {
 		UnityEngine.GameObject _GO = this.gameObject;
 		JSDebugNode _S = this;
 		UnityEngine.Transform tr = this.transform;
+		new Jint.Engine ().SetValue ("_GO", _GO).SetValue ("_S", _S).SetValue ("tr", tr)
+			.SetValue ("print", new System.Action<object> (UnityEngine.Debug.Log)).Execute (str);
 	}
 	public virtual void Main () {
+		this.Eval (this.code);
 	}
 }

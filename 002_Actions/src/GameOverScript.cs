@@ -70,7 +70,7 @@ public class GameOverScript : MonoBehaviour {
 	}
     public void ButtonLikeClicked()
     {
-        Utils.OpenFacebook("FACEBOOK_PAGE_ID", "FACEBOOK_PAGE_NAME");
+        Utils.OpenFacebook(GameConfig.FACEBOOK_PAGE_ID, GameConfig.FACEBOOK_PAGE_NAME);
 	}
     /// <summary>
     /// The panel's 0.35 s scale-out finishes within the 0.5 s wait, before the screen fade starts.

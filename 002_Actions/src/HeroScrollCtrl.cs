@@ -447,7 +447,7 @@ public class HeroScrollCtrl : MonoBehaviour
 		// The character is granted before the animation, so the images reload as unlocked when it
 		// ends.
 		isNewUnlock = true;
-		Utils.OpenFacebook("YOUR_FACEBOOK_PAGE_ID", "telbetorgames");
+		Utils.OpenFacebook(GameConfig.FACEBOOK_PAGE_ID, "telbetorgames");
 
 		Settings.GiveCharacter(selectedItem.GetComponent<ItemCtrl>().id);
 

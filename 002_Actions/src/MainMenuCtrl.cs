@@ -506,7 +506,7 @@ public class MainMenuCtrl : MonoBehaviour
     // Invoke when touch like icons
     public void OnTouch_LikeBtn()
     {
-        Utils.OpenFacebook("YOUR_FACEBOOK_PAGE_ID", "telbetorgames");
+        Utils.OpenFacebook(GameConfig.FACEBOOK_PAGE_ID, "telbetorgames");
     }
 
     public void OnTouch_HowPlay() 
@@ -566,7 +566,7 @@ public class MainMenuCtrl : MonoBehaviour
     }
     public void OnTouch_RateBtn()
     {
-        StoreUtils.OpenStore("YOUR_STORE_APP_ID");
+        StoreUtils.OpenStore(GameConfig.APP_ID);
     }
 
         

@@ -87,6 +87,6 @@ public class StartGameScript : MonoBehaviour
     }
     public void ButtonLikeClicked()
     {
-        Utils.OpenFacebook("FACEBOOK_PAGE_ID", "FACEBOOK_PAGE_NAME");
+        Utils.OpenFacebook(GameConfig.FACEBOOK_PAGE_ID, GameConfig.FACEBOOK_PAGE_NAME);
 	}
 }
