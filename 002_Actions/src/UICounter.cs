@@ -13,7 +13,7 @@ public class UICounter : MonoBehaviour
         textCounter = GetComponent<Text>();
     }
 
-    public void StartCounting(int fromValue, int toValue, bool withSound, float duration = 0.5f, float delay = 0)
+    public void StartCounting(int fromValue, int toValue, bool withSound = true, float duration = 0.5f, float delay = 0)
     {
         // A coroutine cannot start on an inactive object, so this jumps straight to the final
         // value.

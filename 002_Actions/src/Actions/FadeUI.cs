@@ -19,7 +19,7 @@ namespace Actions
 		/// Needs a CanvasRenderer on the target. With fadeChild, it also needs one on every
 		/// descendant.
 		/// </summary>
-		public FadeUI (Transform target, float duration, bool fadein, bool fadeChild = true)
+		public FadeUI (Transform target, float duration, bool fadein = true, bool fadeChild = true)
 		{
 			this.fadeIn = fadein;
             this.fadeChild = fadeChild;
