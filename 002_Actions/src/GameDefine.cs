@@ -1,0 +1,16 @@
+/// <summary>
+/// Road lengths in cubes. A jump lasts 2 x JumpTime; at the runner's speed it covers about six and
+/// a half cubes of the ring, so a sunk stretch of five can be jumped with a cube to spare.
+/// </summary>
+public class GameDefine
+{
+    /// <summary>
+    /// Length of a sunk stretch: one jump wide.
+    /// </summary>
+    public const int DeactiveLengt = 5;
+
+    /// <summary>
+    /// Plain road cubes between two patterns, room to land and take off again.
+    /// </summary>
+    public const int Distant2Pattem = 4;
+}
