@@ -34,6 +34,6 @@ public class MainState{
 		Play,
 		Pause,
 		GameOver,
-		
+		WarmUp
 	}
 }

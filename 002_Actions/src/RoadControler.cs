@@ -15,6 +15,7 @@ public class RoadControler : MonoBehaviour
 
     public CubeUnit[] listCubeUnit;
     public bool isGameover;
+    private bool isCallEnemy;
     private List<int> pointScore;
     private int maxIndexSave;
     private int pointCallEnemySave;
@@ -67,10 +68,12 @@ public class RoadControler : MonoBehaviour
 
     public void StartCallEnemy()
     {
+        isCallEnemy = true;
     }
 
     public void StopCallEnemy()
     {
+        isCallEnemy = false;
     }
 
     private void MoveChildUp()
@@ -163,7 +166,7 @@ public class RoadControler : MonoBehaviour
             index = RotateIndex(index);
             // During warm-up no patterns are started, so the call point and maxIndex move along
             // with the player to keep the same distance ahead.
-            if (MainState.state == MainState.State.WarmUp)
+            if (!isCallEnemy || MainState.state == MainState.State.WarmUp)
             {
                 pointCallEnemy = RotateIndex(pointCallEnemy);
                 maxIndex = RotateIndex(maxIndex);
