@@ -9,7 +9,7 @@ public class Billing
     {
         if (!_initialized)
         {
-            Soomla.Store.SoomlaStore.Initialize(new StoreAssets());
+            Soomla.Store.SoomlaStore.Initialize(new SoomlaAssets());
             StoreEvents.OnMarketPurchase += OnMarketPurchased;
             StoreEvents.OnMarketPurchaseStarted += OnMarketPurchaseStarted;
             StoreEvents.OnMarketPurchaseCancelled += OnMarketPurchaseCancelled;

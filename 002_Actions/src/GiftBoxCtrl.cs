@@ -51,7 +51,7 @@ public class GiftBoxCtrl : MonoBehaviour
         {
             // True only when none of the three modes can be offered, which matches the last branch
             // of ShowGiftIcon that hides the button.
-            return (!GiftCounter.HasGift && !Heyzap.IsIncentivizedAvailable() && !CanGetRandomCharacter);
+            return (!GiftCounter.HasGift && !Screw.Heyzap.IsIncentivizedAvailable() && !CanGetRandomCharacter);
         }
     }
 
@@ -205,7 +205,7 @@ public class GiftBoxCtrl : MonoBehaviour
         {
             ShowGiftBox();
         }
-        else if (Heyzap.IsIncentivizedAvailable())
+        else if (Screw.Heyzap.IsIncentivizedAvailable())
         {
             ShowVideoBox();
         }
@@ -325,9 +325,9 @@ public class GiftBoxCtrl : MonoBehaviour
         else if (giftType == GiftType.WATCH_VIDEO)
         {
             // SHOW VIDEO
-            if (Heyzap.IsIncentivizedAvailable())
+            if (Screw.Heyzap.IsIncentivizedAvailable())
             {
-                Heyzap.ShowIncentivized();
+                Screw.Heyzap.ShowIncentivized();
                 MainAudio.Main.PlaySound(TypeAudio.Click);
                 giftIcon.GetComponent<UIShaker>().ShakeVibrate(0.02f, 5f, -5f);
             }

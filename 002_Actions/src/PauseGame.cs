@@ -16,7 +16,7 @@ public class PauseGame : MonoBehaviour {
     /// </summary>
     public void ButtonHomeClicked()
     {
-        MenuScript.Menu.faderControl.Fade(HomeSceneMainGmaeObject.Main.homeSceneColor.listColor.Bg, EvenMid);
+        MenuScript.Menu.faderControl.Fade(MainGameObject.Main.colorCtr.GetBgColor, EvenMid);
 
     }
     void EvenMid()

@@ -4,6 +4,7 @@ using UnityEngine;
 /// - Tạo một base class cho mọi action
 /////////////////////////////////
 namespace BaseFunc{
+	public delegate void FuncDelegate();
 	/// <summary>
 	/// Base for all actions. It is never done, and Step does nothing. Subclasses override IsDone
 	/// and Step, and Clone when they are repeated.
