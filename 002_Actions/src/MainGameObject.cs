@@ -28,6 +28,7 @@ public class MainGameObject : MonoBehaviour
 	{
 		PreloadScene.Instant.boxSG.ResetListBox();
 		PreloadScene.Instant.roadCtr.Reset();
+		colorCtr.FadeGame();
 	}
 	
 	
