@@ -253,7 +253,7 @@ public class Board : MonoBehaviour {
 		if (!Path.IsPathRooted (fullPath)) {
 			return fullPath;
 		}
-		if (fullPath.StartsWith (PatternsDirectory)) {
+		if (fullPath.StartsWith (PatternsDirectory + Path.DirectorySeparatorChar)) {
 			string relativePath = fullPath.Substring (PatternsDirectory.Length);
 			if (relativePath.StartsWith (new string(Path.DirectorySeparatorChar, 1))) {
 				relativePath = relativePath.Substring (1);

@@ -129,7 +129,7 @@ public class PatternsExporter : MonoBehaviour
     /// </summary>
     public static string GetRelativePath(string fullPath)
     {
-        if (fullPath.StartsWith(Application.dataPath))
+        if (fullPath.StartsWith(Application.dataPath + Path.DirectorySeparatorChar))
         {
             string path = fullPath.Substring(Application.dataPath.Length);
             if (path.StartsWith(new string(Path.DirectorySeparatorChar, 1)))

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application, Debug, PlayerPrefs (a file under persistentDataPath), Resources (files beside the program), SceneManager.
+// Stand-in for the Unity engine: Application, Debug, PlayerPrefs (a file under persistentDataPath), Resources (files in the data folder's Resources/, else beside the program), SceneManager.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -89,9 +89,10 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Assets are files under Resources/ beside the program: Load(path) gives a TextAsset from path.txt; Load&lt;T&gt; of a
-    /// ScriptableObject fills T's public fields from path.json (enums by name; a GameObject or component by the name of a
-    /// prefab the host made; any other engine object, e.g. a Sprite, as a blank one of that name).
+    /// Assets are files under Resources/ in the data folder (as in the editor), else beside the program: Load(path) gives a
+    /// TextAsset from path.txt; Load&lt;T&gt; of a ScriptableObject fills T's public fields from path.json (enums by name; a
+    /// GameObject or component by the name of a prefab the host made; any other engine object, e.g. a Sprite, as a blank one
+    /// of that name).
     /// </summary>
     public static class Resources
     {
@@ -114,8 +115,8 @@ namespace UnityEngine
             var key = typeof(T).FullName + ":" + path;
             if (cache.TryGetValue(key, out var found)) return (T)found;
             bool text = typeof(T) == typeof(TextAsset);
-            var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + (text ? ".txt" : ".json"));
-            if (!File.Exists(file)) return null;
+            var file = new[] { Application.dataPath, AppContext.BaseDirectory }.Select(d => Path.Combine(d, "Resources", path + (text ? ".txt" : ".json"))).FirstOrDefault(File.Exists);
+            if (file == null) return null;
             var asset = text ? new TextAsset(File.ReadAllText(file)) : (Object)JsonSerializer.Deserialize(File.ReadAllText(file), typeof(T), json);
             if (!text) Object.Fill(asset);
             asset.name = Path.GetFileName(path);
