@@ -10,7 +10,7 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        string save = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ring-runner");
+        string save = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "ring-runner");
         Scenes.Start(args.Contains("--classic"), Path.Combine(save, "Assets"), save);
         Console.WriteLine(Status());
         string line;
