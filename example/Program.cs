@@ -66,11 +66,14 @@ public static class Program
     {
         GameObject menu = Scenes.Named[Scenes.Classic ? "ClassicMenu" : "MainMenu"];
         var open = Enumerable.Range(0, menu.transform.childCount).Select(i => menu.transform.GetChild(i).gameObject)
-            .Where(g => g.activeSelf && g.GetComponent<MonoBehaviour>() != null).Select(g => g.name);
+            .Where(g => g.activeSelf && g.name != "ShopCamera").Select(g => g.name).ToList();
+        if (!Scenes.Classic && Scenes.Named["Scroll"].activeSelf)
+            open.Add("shop:" + Scenes.Named["CharacterName"].GetComponent<UnityEngine.UI.Text>().text + (Scenes.Named["CharacterPlayBtn"].activeSelf ? "+play" : "") + (Scenes.Named["CharacterLikeBtn"].activeSelf ? "+like" : ""));
         int score = Scenes.Classic ? MenuScript.Menu.inGameScript.ScoreInt : MainMenuCtrl.scoreValue;
         Vector3 p = MainGameObject.Main != null ? MainGameObject.Main.playerCtr.transform.position : Vector3.zero;
         return string.Format(System.Globalization.CultureInfo.InvariantCulture,
-            "[{0}] menu={1} score={2} best={3} coins={4} time={5:0.00} runner=({6:0.0}, {7:0.0}, {8:0.0})",
-            MainState.state, string.Join(",", open), score, Settings.GetBestScore(), Settings.GetCoin(), Time.time, p.x, p.y, p.z);
+            "[{0}] menu={1} score={2} best={3} coins={4} char={5} mute={6} time={7:0.00} runner=({8:0.0}, {9:0.0}, {10:0.0})",
+            MainState.state, string.Join(",", open), score, Settings.GetBestScore(), Settings.GetCoin(), Settings.GetActiveCharacter(),
+            MainAudio.Main.isMute, Time.time, p.x, p.y, p.z);
     }
 }
