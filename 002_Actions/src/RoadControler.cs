@@ -237,5 +237,6 @@ public class RoadControler : MonoBehaviour
     private void SetScore()
     {
         EventManager.TriggerEvent("ON_EARN_SCORE", null);
+        if (MenuScript.Menu != null) MenuScript.Menu.inGameScript.SetScore();
     }
 }
