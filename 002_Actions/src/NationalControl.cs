@@ -73,11 +73,10 @@ public class NationalControl : MonoBehaviour
 
         Vector3 euler = new Vector3(Random.value, Random.value, Random.value) * Random.Range(speedRMin, speedRMax);
 
-        // Translate moves in local space while Rotate spins the leaf, so its drift direction turns
-        // as it tumbles.
+        // The leaf tumbles while it falls along its world direction.
         while(leaf.transform.position.y>-0.25f)
         {
-            leaf.transform.Translate(direct * Time.deltaTime);
+            leaf.transform.Translate(direct * Time.deltaTime, Space.World);
             leaf.transform.Rotate(euler * Time.deltaTime, Space.World);
 
             yield return null;

@@ -99,7 +99,7 @@ public class OnLand : MonoBehaviour
         while (box.position.y >= -0.25f)
         {
             timeJumpCounter+= Time.deltaTime;
-            box.Translate(new Vector3(onlandDirect.x * Time.deltaTime, GetSpeedY(timeJumpCounter, JumpHeight, JumpTime) * Time.deltaTime, onlandDirect.z * Time.deltaTime));
+            box.Translate(new Vector3(onlandDirect.x * Time.deltaTime, GetSpeedY(timeJumpCounter, JumpHeight, JumpTime) * Time.deltaTime, onlandDirect.z * Time.deltaTime), Space.World);
             yield return null;
         }
 
