@@ -27,6 +27,13 @@ public static class GameHost
         Host.Reset(Path.Combine(NewDir(), "Assets"), Dir);
     }
 
+    /// <summary>A new process on the same phone: statics as at start, the engine reset, saved preferences read back.</summary>
+    public static void Relaunch()
+    {
+        ResetStatics();
+        Host.Reset(Path.Combine(Dir, "Assets"), Dir);
+    }
+
     static string NewDir()
     {
         Dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
