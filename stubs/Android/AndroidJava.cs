@@ -12,8 +12,7 @@ namespace UnityEngine
         public static readonly List<string> Calls = new List<string>();
         readonly string className;
 
-        private protected AndroidJavaObject(string className, bool quiet) { this.className = className; }
-        public AndroidJavaObject(string className, params object[] args) : this(className, true) { Log("new " + className, args); }
+        private protected AndroidJavaObject(string className) { this.className = className; }
 
         static void Log(string what, object[] args)
         {
@@ -23,11 +22,9 @@ namespace UnityEngine
         }
         static string Show(object a) => a switch { null => "null", AndroidJavaObject o => o.className, AndroidJavaProxy p => p.javaInterface.className, _ => a.ToString() };
 
-        /// <summary>The answer of a typed call: a Java object stands for the member it came from; the file bridge's
-        /// directories are real folders; anything else is the type's default.</summary>
-        T Answer<T>(string member)
+        /// <summary>The answer of a typed call: the file bridge's directories are real folders; anything else is the type's default.</summary>
+        static T Answer<T>(string member)
         {
-            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + member, true);
             string dir = member == "getDocumentDirectory" ? Application.persistentDataPath
                 : member == "getTemporaryDirectory" ? Path.Combine(Path.GetTempPath(), "android-cache") : null;
             if (dir == null || typeof(T) != typeof(string)) return default;
@@ -35,17 +32,14 @@ namespace UnityEngine
             return (T)(object)dir;
         }
 
-        public void Call(string methodName, params object[] args) => Log(className + "." + methodName, args);
-        public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return Answer<T>(methodName); }
         public void CallStatic(string methodName, params object[] args) => Log(className + "." + methodName, args);
         public T CallStatic<T>(string methodName, params object[] args) { CallStatic(methodName, args); return Answer<T>(methodName); }
-        public T GetStatic<T>(string fieldName) { Log(className + "." + fieldName, null); return Answer<T>(fieldName); }
         public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className, true) { }
+        public AndroidJavaClass(string className) : base(className) { }
     }
 
     public class AndroidJavaProxy

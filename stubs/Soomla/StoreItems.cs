@@ -9,9 +9,9 @@ namespace Soomla.Store
 {
     public abstract class VirtualItem
     {
-        public string Name, Description, ItemId;
+        public string ItemId;
 
-        protected VirtualItem(string name, string description, string itemId) { Name = name; Description = description; ItemId = itemId; }
+        protected VirtualItem(string name, string description, string itemId) { ItemId = itemId; }
 
         protected virtual int MaxBalance { get { return int.MaxValue; } }
 

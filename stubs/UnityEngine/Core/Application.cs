@@ -11,7 +11,7 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+    public enum RuntimePlatform { Android = 11 }
 
     public enum SystemLanguage
     {

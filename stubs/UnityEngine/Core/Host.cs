@@ -106,13 +106,12 @@ namespace UnityEngine
         public static float realtimeSinceStartup => (float)Host.realtime;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
     public enum KeyCode { None = 0, Escape = 27 }
 
     public struct Touch
     {
         public TouchPhase phase;
-        public Vector2 position;
     }
 
     public static class Input
@@ -123,14 +122,13 @@ namespace UnityEngine
         internal static void Clear() { down = up = moved = false; keys.Clear(); }
 
         public static Vector3 mousePosition => position;
-        public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
         public static bool GetKeyUp(KeyCode key) => keys.Contains(key);
         public static int touchCount => held || up ? 1 : 0;
         public static Touch[] touches => touchCount == 0 ? new Touch[0]
-            : new[] { new Touch { position = position, phase = up ? TouchPhase.Ended : down ? TouchPhase.Began : moved ? TouchPhase.Moved : TouchPhase.Stationary } };
+            : new[] { new Touch { phase = up ? TouchPhase.Ended : down ? TouchPhase.Began : moved ? TouchPhase.Moved : TouchPhase.Stationary } };
     }
 
     public static class Screen

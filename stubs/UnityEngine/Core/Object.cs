@@ -24,7 +24,6 @@ namespace UnityEngine
 
         static readonly List<(Object o, double t)> doomed = new List<(Object, double)>();
         public static void Destroy(Object obj, float t = 0f) { if (obj is not null) doomed.Add((obj, Host.time + t)); }
-        public static void DestroyImmediate(Object obj) => Kill(obj);
 
         /// <summary>Keeps a root object through scene loads (the engine ignores it for a child, with a warning).</summary>
         public static void DontDestroyOnLoad(Object target)
@@ -57,16 +56,14 @@ namespace UnityEngine
             else o.destroyed = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, false, default, default);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Clone(original, parent, true, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => Clone(original, false, default, default);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, true, position, rotation);
 
         /// <summary>
         /// Clones the whole hierarchy of a GameObject (or of a component's object): new components of the same types,
         /// serialized fields copied (all fields of the engine's own components), references into the hierarchy remapped.
         /// </summary>
-        static T Clone<T>(T original, Transform parent, bool place, Vector3 position, Quaternion rotation) where T : Object
+        static T Clone<T>(T original, bool place, Vector3 position, Quaternion rotation) where T : Object
         {
             if (original is not GameObject && original is not Component)
             {
@@ -83,9 +80,8 @@ namespace UnityEngine
             var t = root.transform;
             t.p = null;
             foreach (var g in map.Values.OfType<GameObject>()) { g.isPrefab = false; GameObject.scene.Add(g); }
-            if (parent is null && !place) { t.lp = src.transform.position; t.lr = src.transform.rotation; t.ls = src.transform.lossyScale; }
-            if (parent is not null) { t.p = parent; parent.kids.Add(t); }
-            if (place) { t.position = position; t.rotation = rotation; }
+            if (!place) { t.lp = src.transform.position; t.lr = src.transform.rotation; t.ls = src.transform.lossyScale; }
+            else { t.position = position; t.rotation = rotation; }
             root.Sync();
             return (T)map[original];
         }

@@ -12,18 +12,14 @@ namespace UnityEngine
         internal List<Transform> kids = new List<Transform>();
 
         public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
         public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 position { get => p is null ? lp : p.TransformPoint(lp); set => lp = p is null ? value : p.InverseTransformPoint(value); }
         public Quaternion rotation { get => p is null ? lr : p.rotation * lr; set => lr = p is null ? value : Quaternion.Inverse(p.rotation) * value; }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => p is null ? ls : Vector3.Scale(p.lossyScale, ls);
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
-        public Transform parent { get => p; set => SetParent(value); }
+        public Transform parent => p;
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
         public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
@@ -60,7 +56,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -90,7 +85,7 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 pivot { get; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition { get => new Vector2(lp.x, lp.y); set => lp = new Vector3(value.x, value.y, lp.z); }
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
     }

@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine (plain physics): colliders, Rigidbody, and the data the physics messages and rays carry.
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
     public abstract class Collider : Component
     {
         public bool enabled = true, isTrigger;
@@ -42,21 +40,12 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public float mass = 1f;
         public bool useGravity = true, isKinematic;
         public Vector3 velocity;
-        internal Vector3 acceleration, deltaVelocity;
+        internal Vector3 acceleration;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: acceleration += force / mass; break;
-                case ForceMode.Acceleration: acceleration += force; break;
-                case ForceMode.Impulse: deltaVelocity += force / mass; break;
-                default: deltaVelocity += force; break;
-            }
-        }
+        /// <summary>A continuous force on a body of unit mass, applied over the next step.</summary>
+        public void AddForce(Vector3 force) => acceleration += force;
     }
 
     public struct ContactPoint
@@ -68,16 +57,12 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
         public ContactPoint[] contacts { get; internal set; }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
     }
 }

@@ -23,41 +23,37 @@ namespace UnityEngine
             bool found = false;
             foreach (var c in LiveColliders())
             {
-                if (c.gameObject.layer == IgnoreRaycastLayer || !RayHit(c, origin, d, out float t, out Vector3 n)) continue;
+                if (c.gameObject.layer == IgnoreRaycastLayer || !RayHit(c, origin, d, out float t)) continue;
                 if (t > maxDistance || (found && t >= hitInfo.distance)) continue;
-                hitInfo = new RaycastHit { collider = c, distance = t, point = origin + d * t, normal = n };
+                hitInfo = new RaycastHit { collider = c, distance = t };
                 found = true;
             }
             return found;
         }
 
-        static bool RayHit(Collider c, Vector3 o, Vector3 d, out float t, out Vector3 n)
+        static bool RayHit(Collider c, Vector3 o, Vector3 d, out float t)
         {
-            t = 0; n = Vector3.zero;
+            t = 0;
             if (c is SphereCollider s)
             {
                 Vector3 oc = o - s.WorldCenter;
                 float r = s.WorldRadius, b = Vector3.Dot(oc, d), cc = oc.sqrMagnitude - r * r, disc = b * b - cc;
-                if (cc <= 0 || disc < 0 || (t = -b - Mathf.Sqrt(disc)) < 0) return false;
-                n = (oc + d * t).normalized;
-                return true;
+                return !(cc <= 0 || disc < 0 || (t = -b - Mathf.Sqrt(disc)) < 0);
             }
             if (!(c is BoxCollider box)) return false;
-            Quaternion q = box.transform.rotation, qi = Quaternion.Inverse(q);
+            Quaternion qi = Quaternion.Inverse(box.transform.rotation);
             Vector3 lo = qi * (o - box.WorldCenter), ld = qi * d, h = box.HalfExtents;
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-            int axis = -1;
             for (int i = 0; i < 3; i++)
             {
                 if (Mathf.Abs(ld[i]) < 1e-9f) { if (Mathf.Abs(lo[i]) > h[i]) return false; continue; }
                 float t1 = (-h[i] - lo[i]) / ld[i], t2 = (h[i] - lo[i]) / ld[i];
                 if (t1 > t2) (t1, t2) = (t2, t1);
-                if (t1 > tmin) { tmin = t1; axis = i; }
+                if (t1 > tmin) tmin = t1;
                 tmax = Mathf.Min(tmax, t2);
             }
             if (tmin > tmax || tmin < 0) return false;
             t = tmin;
-            n = q * Axis(axis, ld[axis] > 0 ? -1 : 1);
             return true;
         }
 
@@ -69,10 +65,10 @@ namespace UnityEngine
             {
                 if (!rb.isKinematic)
                 {
-                    rb.velocity += rb.deltaVelocity + (rb.acceleration + (rb.useGravity ? gravity : Vector3.zero)) * dt;
+                    rb.velocity += (rb.acceleration + (rb.useGravity ? gravity : Vector3.zero)) * dt;
                     if (rb.velocity.sqrMagnitude > 0) rb.transform.position += rb.velocity * dt;
                 }
-                rb.acceleration = rb.deltaVelocity = Vector3.zero;
+                rb.acceleration = Vector3.zero;
             }
             var colliders = LiveColliders();
             var now = new HashSet<(Collider, Collider)>();

@@ -11,8 +11,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public bool mute, loop;
+        public bool loop;
         float start = -1f, pausedAt = -1f; // unscaled seconds; start < 0 when stopped
 
         static float Now => Time.realtimeSinceStartup;

@@ -24,7 +24,6 @@ namespace UnityEngine
 
         T Get<T>(string n) => props.TryGetValue(n, out var v) && v is T t ? t : default;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public void SetFloat(string n, float v) => props[n] = v;
         public float GetFloat(string n) => Get<float>(n);
         public void SetColor(string n, Color v) => props[n] = v;

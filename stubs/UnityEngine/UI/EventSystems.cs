@@ -7,7 +7,7 @@ namespace UnityEngine.EventSystems
 
     public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 
-    public struct RaycastResult { public GameObject gameObject; }
+    public struct RaycastResult { }
 
     public class BaseEventData
     {
@@ -25,7 +25,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; set; }
         void OnEnable() { current = this; }
         void OnDisable() { if (current == this) current = null; }
-        public bool IsPointerOverGameObject() => false;
         public bool IsPointerOverGameObject(int pointerId) => false;
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
     }

@@ -14,7 +14,6 @@ namespace UnityEngine.Events
         readonly List<TAction> calls = new List<TAction>();
         public void AddListener(TAction call) => calls.Add(call);
         public void RemoveListener(TAction call) => calls.RemoveAll(c => c.Equals(call));
-        public void RemoveAllListeners() => calls.Clear();
         /// <summary>The listeners at the time of the call: adding or removing during Invoke changes the next one.</summary>
         protected TAction[] Listeners => calls.ToArray();
     }

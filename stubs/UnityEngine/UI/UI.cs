@@ -24,7 +24,6 @@ namespace UnityEngine.UI
         [SerializeField] Material m_Material;
         public Color color = Color.white;
         public Material material { get => m_Material != null ? m_Material : defaultGraphicMaterial; set => m_Material = value; }
-        public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>();
         public RectTransform rectTransform => transform as RectTransform;
         public bool IsActive() => enabled && gameObject.activeInHierarchy;
     }
@@ -42,16 +41,13 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public Font font;
         public int fontSize = 14;
-        public FontStyle fontStyle;
     }
 
-    public class Button : UIBehaviour, IPointerClickHandler
+    public class Button : UIBehaviour
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public void OnPointerClick(PointerEventData eventData) => onClick.Invoke();
     }
 
     public static class LayoutUtility
