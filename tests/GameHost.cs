@@ -14,9 +14,10 @@ public static class GameHost
 {
     public static string Dir { get; private set; }
 
-    public static void Start(bool classic = false)
+    public static void Start(bool classic = false, int seed = 1)
     {
         ResetStatics();
+        UnityEngine.Random.InitState(seed);
         Scenes.Start(classic, Path.Combine(NewDir(), "Assets"), Dir);
     }
 

@@ -26,8 +26,7 @@ public class RoundTests
     [Fact]
     public void ARoundScoresAndEndsInTheGameOverScreen()
     {
-        GameHost.Start();
-        Random.InitState(3);
+        GameHost.Start(seed: 3);
         Host.Run(12);
         Assert.Equal(MainState.State.Home, MainState.state);
         Assert.True(MainGameObject.Main.playerCtr.transform.position.y > 0.5f);
