@@ -1,6 +1,6 @@
 /// <summary>
-/// Road lengths in cubes. A jump lasts 2 x JumpTime; at the runner's speed it covers about six and
-/// a half cubes of the ring, so a sunk stretch of five can be jumped with a cube to spare.
+/// Road lengths in cubes. A jump lasts 2 x JumpTime; at the runner's speed it covers about eight
+/// cubes of the ring, so a sunk stretch of five can be jumped with room to spare.
 /// </summary>
 public class GameDefine
 {
