@@ -2,6 +2,7 @@
 // wired as the editor would have wired them, with prefabs and blank placeholder art.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -29,25 +30,19 @@ public static class Scenes
         Host.Step();
     }
 
-    public static GameObject Obj(string name, Transform parent, params Type[] types)
-    {
-        var g = new GameObject(name);
-        if (parent != null) g.transform.SetParent(parent, false);
-        foreach (var t in types) g.AddComponent(t);
-        return Named[name] = g;
-    }
+    public static GameObject Obj(string name, Transform parent, params Type[] types) => Place(new GameObject(name), parent, types);
 
     /// <summary>A UI object: a RectTransform and a CanvasRenderer, plus the given components.</summary>
-    public static GameObject UI(string name, Transform parent, params Type[] types)
+    public static GameObject UI(string name, Transform parent, params Type[] types) =>
+        Place(new GameObject(name, typeof(RectTransform), typeof(CanvasRenderer)), parent, types);
+
+    /// <summary>Puts the object under parent before its components are added, so they wake with their parent.</summary>
+    static GameObject Place(GameObject g, Transform parent, Type[] types)
     {
-        var g = new GameObject(name, typeof(RectTransform), typeof(CanvasRenderer));
         if (parent != null) g.transform.SetParent(parent, false);
         foreach (var t in types) g.AddComponent(t);
-        return Named[name] = g;
+        return Named[g.name] = g;
     }
-
-    static T Get<T>(string name) where T : Component => Named[name].GetComponent<T>();
-    static RectTransform Rect(string name) => Get<RectTransform>(name);
     static Material Mat(string name) => new Material(Shader.Find("Custom/" + name)) { name = name };
     static Texture2D Tex() => new Texture2D(64, 64);
     static Sprite Blank(string name)
@@ -57,9 +52,17 @@ public static class Scenes
         return s;
     }
 
+    /// <summary>A root built inactive: its components wake once it is wired and activated.</summary>
     static GameObject Root(string name)
     {
         var g = Obj(name, null);
+        g.SetActive(false);
+        return g;
+    }
+
+    static GameObject CanvasRoot(string name)
+    {
+        var g = UI(name, null, typeof(Canvas));
         g.SetActive(false);
         return g;
     }
@@ -173,17 +176,12 @@ public static class Scenes
 
     static GameObject Image(string name, Transform parent, params Type[] types)
     {
-        var g = UI(name, parent, typeof(Image));
-        foreach (var t in types) g.AddComponent(t);
-        return g;
+        return UI(name, parent, types.Prepend(typeof(Image)).ToArray());
     }
 
     static void BuildMainMenu()
     {
-        var canvas = new GameObject("MainMenu", typeof(RectTransform), typeof(CanvasRenderer));
-        Named["MainMenu"] = canvas;
-        canvas.SetActive(false);
-        canvas.AddComponent<Canvas>();
+        var canvas = CanvasRoot("MainMenu");
         var ctrl = canvas.AddComponent<MainMenuCtrl>();
         var t = canvas.transform;
 
@@ -257,10 +255,7 @@ public static class Scenes
 
     static void BuildClassicMenu()
     {
-        var canvas = new GameObject("ClassicMenu", typeof(RectTransform), typeof(CanvasRenderer));
-        Named["ClassicMenu"] = canvas;
-        canvas.SetActive(false);
-        canvas.AddComponent<Canvas>();
+        var canvas = CanvasRoot("ClassicMenu");
         var menu = canvas.AddComponent<MenuScript>();
         var t = canvas.transform;
 
