@@ -161,39 +161,29 @@ public class RulesTests
     [Fact]
     public void StoredSoundPreferencesGatePlaying()
     {
-        AudioSource Source()
+        (bool effect, bool music) Plays()
         {
-            var s = new GameObject("audio").AddComponent<AudioSource>();
-            s.clip = AudioClip.Create("clip", 44100, 1, 44100, false);
-            return s;
+            var a = new GameObject("audio").AddComponent<AudioSource>();
+            a.clip = AudioClip.Create("clip", 44100, 1, 44100, false);
+            GameSound.PlaySoundEffect(a);
+            bool effect = a.isPlaying;
+            a.Stop();
+            GameSound.PlayBackgroundMusic(a);
+            return (effect, a.isPlaying);
         }
         GameHost.Empty();
         GameSound.Initialize();
-        AudioSource a = Source();
-        GameSound.PlaySoundEffect(a);
-        Assert.True(a.isPlaying);
+        Assert.Equal((true, true), Plays());
         GameSound.SoundeEffectEnabled = false;
-        a.Stop();
-        GameSound.PlaySoundEffect(a);
-        Assert.False(a.isPlaying);
-        GameSound.PlayBackgroundMusic(a);
-        Assert.True(a.isPlaying);
+        Assert.Equal((false, true), Plays());
         PlayerPrefs.Save();
 
         GameHost.Relaunch();
         GameSound.Initialize();
-        a = Source();
-        GameSound.PlaySoundEffect(a);
-        Assert.False(a.isPlaying);
-        GameSound.PlayBackgroundMusic(a);
-        Assert.True(a.isPlaying);
+        Assert.Equal((false, true), Plays());
         GameSound.BackgroundMusicEnabled = false;
         GameSound.SoundeEffectEnabled = true;
-        a.Stop();
-        GameSound.PlayBackgroundMusic(a);
-        Assert.False(a.isPlaying);
-        GameSound.PlaySoundEffect(a);
-        Assert.True(a.isPlaying);
+        Assert.Equal((true, false), Plays());
     }
 
     [Fact]
