@@ -7,19 +7,10 @@ public class ClassicTests
     static bool Shown(string name) => Scenes.Named[name].activeSelf;
     static void Click(string obj, string method) { Program.Click(obj, method); Host.Step(); }
     static void Over() { Assert.True(GameHost.RunUntil(() => MainState.state == MainState.State.GameOver, 30)); Host.Run(1.5f); }
-    // Taps when the ring three steps ahead is a hole or a wall and the runner is on the ground, or when it drops into a hole.
     static void AutoPlay(System.Func<bool> until)
     {
-        var road = PreloadScene.Instant.roadCtr;
-        Assert.True(GameHost.RunUntil(() =>
-        {
-            var p = MainGameObject.Main.playerCtr;
-            float y = p.transform.position.y;
-            int i = (road.index - 3 + road.childCount) % road.childCount;
-            bool ahead = Mathf.Abs(road.listCubeUnit[i].transform.position.y) > 0.3f || PreloadScene.Instant.boxSG.listBoxUsing[i].Count > 0;
-            if (ahead && !p.isJumping && !p.isFalling || y < 0.5f && y > -1.5f) Host.Tap(540, 960);
-            return until();
-        }, 40));
+        RoundTests.AutoPlay(40, until);
+        Assert.True(until());
     }
     // Runs until the play scene was built again and the fader has uncovered the screen.
     static void Reopened(MainGameObject before) =>

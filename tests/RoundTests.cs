@@ -6,7 +6,7 @@ public class RoundTests
 {
     const float X = 540, Y = 960;
 
-    /// <summary>A player: jumps when a hole or a higher wall is two cubes ahead (a hole also one), and again when coming down over a hole.</summary>
+    /// <summary>A player: jumps when a hole or a higher wall is two cubes ahead (a hole also one), and again when coming down over a hole or dropping into one.</summary>
     public static void AutoPlay(float seconds, System.Func<bool> until)
     {
         var road = PreloadScene.Instant.roadCtr;
@@ -18,7 +18,8 @@ public class RoundTests
             float at = Mathf.Max(0, height(0));
             System.Func<int, bool> off = k => height(k) > at + 0.3f || height(k) < -0.3f;
             bool tap = !runner.isJumping && !runner.isFalling ? !off(1) && off(2) || height(1) < -0.3f
-                : runner.step < 0 && (height(0) < -0.3f && height(1) < -0.3f || height(2) > 0.3f && runner.transform.position.y < 2);
+                : runner.step < 0 && (height(0) < -0.3f && height(1) < -0.3f || height(2) > 0.3f && runner.transform.position.y < 2)
+                  || runner.transform.position.y < 0.5f && runner.transform.position.y > -1.5f;
             if (tap) Host.Tap(X, Y); else Host.Step();
         }
     }
