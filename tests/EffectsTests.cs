@@ -27,8 +27,11 @@ public class EffectsTests
         var log = new List<string>();
         Function F(string s) => new Function(() => log.Add(s));
         Transform a = T(), b = T();
-        foreach (var e in new[] { Run.Sequence(new DelayTime(0.1f), F("two")), Run.Sequence(F("a"), new DelayTime(0.2f), F("b"), F("c")),
-            Run.Repeat(2, F("r"), new DelayTime(0.05f)), Run.RepeatForever(new DelayTime(0.1f), F("f")),
+        Material fade = Mat(0.5f);
+        // b and rb start in the frame their delay ends, with b2 whose sequence has only that delay
+        foreach (var e in new[] { Run.Sequence(new DelayTime(0.1f), F("two")), Run.Sequence(F("a"), new DelayTime(0.25f), F("b"), F("c")),
+            Run.Repeat(1, new Function(() => { }), new DelayTime(0.25f), F("rb")), Run.Sequence(new BaseFunc.BaseAction[] { new DelayTime(0.25f), F("b2") }),
+            Run.Repeat(2, F("r"), new DelayTime(0.05f)), Run.RepeatForever(new DelayTime(0.1f), F("f")), Run.Repeat(2, new FadeOut(fade, 0.12f)),
             Run.Mix(new ScaleTo(a, Vector3.one * 2, 0.2f), new ScaleTo(b, Vector3.zero, 0.4f)) })
             rig.StartCoroutine(e);
         Host.Run(0.05f);
@@ -36,9 +39,10 @@ public class EffectsTests
         Host.Run(0.15f);
         Near(2, a.localScale.x); Near(0.5f, b.localScale.x, 0.05f);
         Assert.Equal(new[] { "a", "r", "r", "two", "f" }, log);
+        Assert.InRange(fade.color.a, 0.2f, 0.45f);
         Host.Run(1);
-        Near(0, b.localScale.x);
-        Assert.Equal(new[] { "a", "r", "r", "two", "b", "c" }, log.Where(s => s != "f"));
+        Near(0, b.localScale.x); Near(0, fade.color.a);
+        Assert.Equal(new[] { "a", "r", "r", "two", "b", "rb", "b2", "c" }, log.Where(s => s != "f"));
         Assert.InRange(log.Count(s => s == "f"), 9, 12);
     }
 
@@ -304,6 +308,11 @@ public class EffectsTests
         Time.timeScale = 1;
         Host.Run(1.2f);
         Assert.All(fps.GetComponent<Text>().text.Split(" - "), f => Near(60, float.Parse(f)));
+        // a coin counter that was never active shows its final value at once
+        N["Coin"].SetActive(false);
+        var counter = Object.Instantiate(N["Coin"]).GetComponent<UICounter>();
+        counter.StartCounting(0, 5);
+        Assert.Equal("5", counter.GetComponent<Text>().text);
 
         GameHost.Empty();
         var kept = new List<KeepAlive>();

@@ -15,6 +15,8 @@ public class UICounter : MonoBehaviour
 
     public void StartCounting(int fromValue, int toValue, bool withSound = true, float duration = 0.5f, float delay = 0)
     {
+        // Start has not run on an object that was never active.
+        textCounter = GetComponent<Text>();
         // A coroutine cannot start on an inactive object, so this jumps straight to the final
         // value.
         if (gameObject.activeSelf)

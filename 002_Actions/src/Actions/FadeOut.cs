@@ -7,11 +7,13 @@ namespace Actions
         private Material target;
         private float speed;
         private Color color;
+        private float alpha;
 
         public FadeOut(Material mat, float time)
         {
             target = mat;
             color = target.color;
+            alpha = color.a;
             // The speed is scaled to the starting alpha so it reaches 0 in time. For example,
             // alpha 0.6 over 2 s is 0.3 per second.
             speed = color.a / time;
@@ -29,9 +31,14 @@ namespace Actions
             target.color = color;
         }
 
+        /// <summary>
+        /// The clone starts again from this fade's starting alpha and takes the same time.
+        /// </summary>
         public override BaseFunc.BaseAction Clone()
         {
-            return new FadeOut(target, 1f / speed);
+            color.a = alpha;
+            target.color = color;
+            return new FadeOut(target, alpha / speed);
         }
     }
 }

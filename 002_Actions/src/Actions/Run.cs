@@ -67,7 +67,7 @@ namespace Actions
                     act.Step();
                     if (act.IsDone() && i + 1 < act1.Length)// tránh idex out of rang
                     {
-                        act = act1[i + 1];
+                        act = act1[++i];
                         act.Step();
                     }
                     yield return 0;
@@ -114,21 +114,22 @@ namespace Actions
                         act.Step();
                         if (act.IsDone() && i + 1 < acQue.Length)
                         {
-                            act = acQue[i + 1];
+                            act = acQue[++i];
                             act.Step();
                         }
                         yield return 0;
                     }
                     i++;
                 }
-                // Each pass ends by cloning every action so the next pass starts fresh. Every
+                num--;
+                // Each pass but the last ends by cloning every action so the next pass starts
+                // fresh; a fade's clone resets its alpha, so none follows the last pass. Every
                 // action here needs its own Clone override, because the base Clone never reports
                 // done.
-                for (int j = 0; j < acQue.Length; j++)
+                for (int j = 0; num > 0 && j < acQue.Length; j++)
                 {
                     acQue[j] = acQue[j].Clone();
                 }
-                num--;
 
                 yield return 0;
             }
@@ -150,7 +151,7 @@ namespace Actions
                         act.Step();
                         if (act.IsDone() && i + 1 < acQue.Length)
                         {
-                            act = acQue[i + 1];
+                            act = acQue[++i];
                             act.Step();
                         }
                         yield return 0;
