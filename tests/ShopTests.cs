@@ -29,11 +29,14 @@ public class ShopTests
     {
         GameHost.Start();
         var scroll = GameHost.Find<HeroScrollCtrl>("Scroll");
+        // the row works in its own frame wherever its container stands
+        scroll.transform.position += new Vector3(4, 1, 0);
         Do("wait 1", "click MainMenu OnTouch_ShopBtn", "wait 1");
         Assert.True(On("Shop") && On("Scroll") && !On("Home"));
         Assert.Equal("CHARACTER_0", Centre(scroll));
         Do("drag -100", "wait 2");
         Assert.Equal("CHARACTER_1", Centre(scroll));
+        Assert.Equal(1, scroll.selectedOutline.transform.localScale.z);
         Assert.Equal("Random", scroll.characterName.text);
         var xs = scroll.GetComponentsInChildren<ItemCtrl>().Select(i => i.transform.localPosition.x).ToArray();
         Assert.All(xs.Zip(xs.Skip(1)), p => Assert.Equal(2, p.Second - p.First, 3));
@@ -122,6 +125,15 @@ public class ShopTests
         Assert.Equal("+" + (Settings.GetCoin() - coins), Gift.giftCoinText.text);
         Assert.Equal(timer, Settings.GetLastGiftTime());
         Assert.False(GiftCounter.HasGift);
+
+        // a video gone before the release falls back too, here to no mode at all
+        Do("tap", "wait 2");
+        for (int i = 0; i < 4; i++) Screw.Heyzap.IncreaseIncentivizedCounter();
+        Round();
+        Assert.Equal("video", Gift.giftIcon.sprite.name);
+        Screw.Heyzap.IncreaseIncentivizedCounter();
+        Do("click GiftBox OnTouch_Gift_Begin", "click GiftBox OnTouch_Gift_End", "wait 1");
+        Assert.False(Gift.animating || Gift.gameObject.activeSelf);
 
         Do("tap", "wait 2");
         Settings.SetLastGiftTime(DateTime.Now.AddDays(-2).Ticks);

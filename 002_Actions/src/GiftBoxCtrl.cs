@@ -331,6 +331,10 @@ public class GiftBoxCtrl : MonoBehaviour
                 MainAudio.Main.PlaySound(TypeAudio.Click);
                 giftIcon.GetComponent<UIShaker>().ShakeVibrate(0.02f, 5f, -5f);
             }
+            else
+            {
+                OnIncentivizedFailed(null);
+            }
         }
         else if (giftType == GiftType.RANDOM_SCENE)
         {
@@ -418,8 +422,8 @@ public class GiftBoxCtrl : MonoBehaviour
         // index is Length - 1.
         int idx = UnityEngine.Random.Range(3, data.Characters.Length);
         ItemCtrl c = data.Characters[idx];
-        // The 100 coins are taken only when the rolled character is already owned. A roll that
-        // gets a new character is free.
+        // The roll costs 100 coins either way: here when the character is already owned, in
+        // UnlockCharacter when it is new.
         if (Settings.IsCharacterUnlocked(c.id))
         {
             Settings.AddCoin(-100);

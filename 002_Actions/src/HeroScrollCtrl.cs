@@ -191,7 +191,7 @@ public class HeroScrollCtrl : MonoBehaviour
     					spinSpeed *= -1;
 						delaySpinTimeCounter = DefDelaySpinTime;
 						// The direction set here replaces the sign flip above.
-						spinSpeed = items[spinIndexs[0]].transform.position.x > SelectedPos.x? -DefSpinSpeed : DefSpinSpeed;
+						spinSpeed = items[spinIndexs[0]].transform.localPosition.x > SelectedPos.x? -DefSpinSpeed : DefSpinSpeed;
     					didEndFitSpeed = true;
     				}
     			}
@@ -288,14 +288,14 @@ public class HeroScrollCtrl : MonoBehaviour
     {
         UpdateSelectedItem(sound: true);
     	
-    	float delta = Vector3.Distance(selectedItem.transform.position, SelectedPos);
+    	float delta = Vector3.Distance(selectedItem.transform.localPosition, SelectedPos);
 
 		if(delta > 0)
 		{
 			state = State.FitScrolling;
 			// Snaps at a fixed 3 units per second toward SelectedPos; the outline animation takes
 			// the same time.
-			fitSpeed = (selectedItem.transform.position.x > SelectedPos.x)? -3 : 3;
+			fitSpeed = (selectedItem.transform.localPosition.x > SelectedPos.x)? -3 : 3;
 			selectedOutline.AnimateOnEndScroll(Mathf.Abs(delta / fitSpeed));
 		}
 		else
@@ -352,14 +352,14 @@ public class HeroScrollCtrl : MonoBehaviour
     	for(int i = 0; i < items.Count; i++)
     	{
     		float dItem = Vector3.Distance(SelectedPos, items[i].transform.localPosition);
-    		float dSelectedItem = Vector3.Distance(SelectedPos, selectedItem.transform.position);
+    		float dSelectedItem = Vector3.Distance(SelectedPos, selectedItem.transform.localPosition);
     		if (dItem < dSelectedItem)
     		{
 				selectedItem = items[i];
     		}
     	}
 
-		float deltaDistance = Vector3.Distance(SelectedPos, selectedItem.transform.position);
+		float deltaDistance = Vector3.Distance(SelectedPos, selectedItem.transform.localPosition);
 
 		// Scale item to distance of SelectedPos
 		// When item is at SelectedPos, it will scale equal selectedItemScale

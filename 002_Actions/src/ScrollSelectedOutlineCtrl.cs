@@ -23,8 +23,8 @@ public class ScrollSelectedOutlineCtrl : MonoBehaviour
 	private System.Collections.IEnumerator StartAnimateStartScroll()
 	{
 		float t = 0;
-		Vector2 fromScale = transform.localScale;
-		Vector2 toScale = OriginalScale * 1.15f;
+		Vector3 fromScale = transform.localScale;
+		Vector3 toScale = OriginalScale * 1.15f;
 
 		// Time is unscaled, so the animation runs even while time scale is 0. Because t can pass
 		// animateDuration, the last lerp is clamped to the target.
@@ -39,8 +39,8 @@ public class ScrollSelectedOutlineCtrl : MonoBehaviour
 	private System.Collections.IEnumerator StartAnimateEndScroll()
 	{
 		float t = 0;
-		Vector2 fromScale = transform.localScale;
-		Vector2 toScale = OriginalScale;
+		Vector3 fromScale = transform.localScale;
+		Vector3 toScale = OriginalScale;
 
 		while (t < animateDuration)
 		{
