@@ -68,6 +68,10 @@ public class LanguageThemeTests
         chooser.OnSelectLanguage(SystemLanguage.German);
         Assert.Equal("title_en", image.sprite.name);
         Assert.Equal("English Title True", seen.Last());
+        // A term nobody lists leaves the image as it is.
+        loc.enabled = false; loc.termName = "NoSuchTerm"; loc.enabled = true;
+        Assert.Equal("title_en", image.sprite.name);
+        Assert.Equal("English NoSuchTerm True", seen.Last());
         Assert.Equal("Your free gift is ready! Come and open it.", LocalizeMessage.Instance.GetLocalized("NOTIFICATION").text);
         Assert.StartsWith("I scored 7 in #RingHop!", ShareMessage.Instance.GetShareMessage(7));
         Assert.Empty(Host.Errors);

@@ -37,7 +37,7 @@ public class Localize : MonoBehaviour
 		LocalizedItem item = source.GetLocalizedItem(termName, out language);
 
 		Image image = GetComponent<Image>();
-		if (image != null) {
+		if (image != null && item != null) {
 			image.sprite = item.sprite;
 			image.SetNativeSize();
 		}

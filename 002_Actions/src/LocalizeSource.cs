@@ -47,9 +47,12 @@ public class LocalizeSource : ScriptableObject
 	
 	public LocalizedItem GetLocalizedItem( string name, out SystemLanguage effective )
 	{
-		// An unknown name leaves term null, and the item may be null if neither language is
-		// listed.
+		// An unknown name gives no item, and so does a term that lists neither language.
 		LocalizedTerm term = this[name];
+		if (term == null) {
+			effective = defaultLanguage;
+			return null;
+		}
 		return term.GetLocalizedItem (language, defaultLanguage , out effective );
 	}
 
