@@ -153,6 +153,7 @@ public class PatternToolTests
         Map.LoadMap();
         Assert.Equal(new[] { 3, 4, 5, 7 }, R(0, 4).Select(i => Map.getObjectMap(i).GetMaxCol() + 1));
         Assert.Same(Map.listObjectMap[0], Map.getObjectMap(99));
+        Assert.Equal(new[,] { { false }, { true } }, new ObjectMap(new List<string> { "H", "1 0" }).GetArrayRoad());
 
         GetPattem.SetList();
         var easy = GetPattem.listEasy.ToList();
@@ -228,6 +229,14 @@ public class PatternToolTests
             Host.Run(1.5f);
             Assert.Contains(all, p => p.Column == n && Shows(p, roads));
         }
+        // MoveIn slides a cube in onto row 1 and gives it the gem; the lowered base cube gets none.
+        var lifted = new Pattern();
+        lifted.FromDataString("moveType: 4\nsize: 2 1\ngems: 2,0\n#\n.\n");
+        Restore();
+        PreloadScene.Instant.gemCtr.Resetgem();
+        PatternMovementController.Instance.Move(lifted, road.GetRoads(1), 1);
+        Host.Run(1.5f);
+        Assert.Single(PreloadScene.Instant.gemCtr.GetComponentsInChildren<GemUnit>(), g => g.IsOn());
         Assert.Empty(Host.Errors);
     }
 }

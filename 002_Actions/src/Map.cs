@@ -74,8 +74,9 @@ public class ObjectMap{
 		
 		row = stringMap.Count;
 		for(int i = 0;i< row;i++){
-			// A skipped "H" line leaves its slot at (0,0), which still marks cell [0,0] as road.
+			// A skipped "H" line leaves its slot at (-1,-1), which marks no cell as road.
 			if(stringMap[i].StartsWith("H")){
+				arrayMap[i] = new Vector2(-1, -1);
 				continue;
 			}
 			// Other lines are "row col"; tokens after the second are ignored.
@@ -90,7 +91,8 @@ public class ObjectMap{
 		arrayRoad = new bool[maxRow + 1,maxCol + 1];
 
 		foreach(Vector2 tem in arrayMap){
-			arrayRoad[(int)tem.x,(int)tem.y] = true;
+			if(tem.x >= 0)
+				arrayRoad[(int)tem.x,(int)tem.y] = true;
 		}
 	}
 

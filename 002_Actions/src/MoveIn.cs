@@ -60,11 +60,11 @@ public class MoveIn : IPatternMovement
     }
 
     void MoveColumn(List<int> column, CubeUnit cubeUnitMain, bool withGem, IntPair gemPos = null) {
-        // For moving in
+        // For moving in. The lowered base cube takes the gem only when no cube slides in above it.
         if (column.Count == 0 || column[0] != 0)
         {
             Vector3 pos = cubeUnitMain.UpdatePos(new Vector3(0, -5, 0));
-            cubeUnitMain.StartMove(pos, 7.0f, isReachTop: false, withGem: withGem, gemLocation: gemPos, isSmoothing: false);
+            cubeUnitMain.StartMove(pos, 7.0f, isReachTop: false, withGem: withGem && column.Count == 0, gemLocation: gemPos, isSmoothing: false);
         }
 
         // For both moving in and out
