@@ -23,7 +23,7 @@ public class FPS : MonoBehaviour
 		if (fps < minFps)
 			minFps = fps;
 
-		tCounter += Time.deltaTime;
+		tCounter += Time.unscaledDeltaTime;
 		if (tCounter > 1)
 		{
 			tCounter = 0;

@@ -56,7 +56,7 @@ public class IngameSctips : MonoBehaviour
         float elapsed = 0;
         while (elapsed <= duration)
         {
-            scoreRect.localScale = Vector2.Lerp(normalSize, bigSize, elapsed / duration);
+            scoreRect.localScale = Vector3.Lerp(normalSize, bigSize, elapsed / duration);
             elapsed += Time.deltaTime;
             yield return null;
         }

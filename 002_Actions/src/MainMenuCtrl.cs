@@ -226,7 +226,7 @@ public class MainMenuCtrl : MonoBehaviour
         menuBuyCoin.gameObject.SetActive(false);
         menuWaiting.gameObject.SetActive(false);
         menuGameOver.Prepare(menuCharacter.CharacterSource);
-        // Shows the tutorial on every reset and raises the shown count each time.
+        // Shows the tutorial on the first few resets, raising the shown count each time it does.
         CheckShowTutorial();
         SetScore(0);
         state = State.GAME_HOME;
@@ -246,8 +246,11 @@ public class MainMenuCtrl : MonoBehaviour
 
     void CheckShowTutorial() 
     {
-        ShowTutorial();
-        Settings.IncreaseTutorialShownCount();
+        if (Settings.ShouldShowTutorial())
+        {
+            ShowTutorial();
+            Settings.IncreaseTutorialShownCount();
+        }
     }
 
     void ShowTutorial() 

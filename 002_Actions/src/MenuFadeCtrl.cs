@@ -18,6 +18,8 @@ public class MenuFadeCtrl : MonoBehaviour {
 
     public void Show()
     {
+        // Stops a running Hide so its end can't deactivate the overlay again.
+        StopAllCoroutines();
         gameObject.SetActive(true);
         GetComponent<CanvasRenderer>().SetAlpha(0);
         StartCoroutine(Run.RunAction(new FadeUI(transform, 0.3f)));

@@ -167,8 +167,7 @@ public class PlayerControler : MonoBehaviour {
 
 		} else if (step == 0 && isJumping == false && !NoDie) {
 				
-			// Only the x part of this probe is scaled by speed.
-			Vector3 check = transform.position + new Vector3 (directOnLand.x * speed * dt, 0, directOnLand.z * dt);
+			Vector3 check = transform.position + new Vector3 (directOnLand.x * speed * dt, 0, directOnLand.z * speed * dt);
 		
 			// A second probe rotated alpha degrees round the ring; falling starts only when
 			// neither finds ground within 0.6.
@@ -320,9 +319,8 @@ public class PlayerControler : MonoBehaviour {
 
 	public void ChangeMaterial(Material newMat){
 	
-		// Reading meshRener.material gives an instance, so this check is true after the first
-		// assignment and then reassigns every time.
-		if (newMat != meshRener.material) {
+		// Compares with the shared material, since reading meshRener.material makes an instance.
+		if (newMat != meshRener.sharedMaterial) {
 			meshRener.material = newMat;
 		}
 	}
