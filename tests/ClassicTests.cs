@@ -5,7 +5,7 @@ public class ClassicTests
 {
     static MenuScript Menu => MenuScript.Menu;
     static bool Shown(string name) => Scenes.Named[name].activeSelf;
-    static void Click(string obj, string method) { Program.Click(obj, method); Host.Step(); }
+    static void Click(string obj, string method) => Program.Command("click " + obj + " " + method);
     static void Over() { Assert.True(GameHost.RunUntil(() => MainState.state == MainState.State.GameOver, 30)); Host.Run(1.5f); }
     static void AutoPlay(System.Func<bool> until)
     {

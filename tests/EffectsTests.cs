@@ -325,7 +325,6 @@ public class EffectsTests
         rate.gameObject.SetActive(true);
         Assert.Equal(new[] { 30, 0 }, new[] { Application.targetFrameRate, QualitySettings.vSyncCount });
         Assert.Equal(0.5f, Time.timeScale);
-        QualitySettings.vSyncCount = 1;
         Assert.Empty(Host.Errors);
     }
 

@@ -75,6 +75,5 @@ public static class GameHost
                 foreach (FieldInfo g in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(g => !g.IsInitOnly))
                     g.SetValue(v, g.FieldType.IsValueType ? Activator.CreateInstance(g.FieldType) : null);
         }
-        AndroidJavaObject.Calls.Clear();
     }
 }

@@ -27,7 +27,7 @@ namespace UnityEngine
         internal static void Print(string line) { Log.Add(line); Console.WriteLine(line); }
         internal static void Report(Exception e) { Errors.Add(e); Print("Exception: " + e); }
 
-        /// <summary>Clears every object, prefab, scene, coroutine, time, input, Screen and PlayerPrefs held in memory.</summary>
+        /// <summary>Clears every object, prefab, scene, coroutine, time, input, Screen, quality setting, PlayerPrefs and recorded Java call held in memory.</summary>
         public static void Reset(string dataPath, string persistentDataPath)
         {
             foreach (var g in GameObject.scene.Concat(GameObject.prefabs).ToArray()) g.Bury();
@@ -39,8 +39,8 @@ namespace UnityEngine
             Time.timeScale = 1; Time.deltaTime = FrameTime; Time.unscaledDeltaTime = FrameTime;
             Input.Clear(); Input.held = false; Input.position = Vector3.zero;
             SetScreen(1080, 1920);
-            Application.dataPath = dataPath; Application.persistentDataPath = persistentDataPath; Application.targetFrameRate = -1;
-            QuitRequested = false; Log.Clear(); Errors.Clear();
+            Application.dataPath = dataPath; Application.persistentDataPath = persistentDataPath; Application.targetFrameRate = -1; QualitySettings.vSyncCount = 1;
+            QuitRequested = false; Log.Clear(); Errors.Clear(); AndroidJavaObject.Calls.Clear();
         }
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
