@@ -173,7 +173,7 @@ public class Board : MonoBehaviour {
 	/// </summary>
 	private void ApplyScale() {
 		// Two padding rows and columns on each side
-		transform.localScale = new Vector3(pattern.Column + 4, pattern.Row + 4, 1);
+		transform.localScale = new Vector3(pattern.Column + 2 * PaddingCells, pattern.Row + 2 * PaddingCells, 1);
 	}
 
 	// Data import and export

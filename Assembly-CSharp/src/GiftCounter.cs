@@ -139,7 +139,7 @@ public class GiftCounter
         long time = TimeToNextGift ();
         // Nothing is scheduled when the gift is already due.
         if (time > 0)
-            Notifications.Schedule (1, time, LocalizeMessage.Instance.GetLocalized ("NOTIFICATION").text);
+            Notifications.Schedule (Notifications.GIFT_CODE, time, LocalizeMessage.Instance.GetLocalized ("NOTIFICATION").text);
     }
 
     public static bool HasGift

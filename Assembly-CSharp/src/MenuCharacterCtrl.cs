@@ -27,8 +27,8 @@ public class MenuCharacterCtrl : MonoBehaviour {
     void OnEnable()
     {
         int coin = Settings.GetCoin();
-        // Shows the coin count out of 100.
-        coinText.text = coin.ToString() + "/" + 100.ToString();
+        // Shows the coin count out of the unlock cost.
+        coinText.text = coin.ToString() + "/" + Settings.CharacterUnlockCost.ToString();
 
         // move text when coin has more digits
         if (coin > 999) 

@@ -206,8 +206,8 @@ public class Settings
     {
         get
         {
-            // Reads 20 until a reward has been stored.
-            return GetInt (KEY_CURRENT_VIDEO_REWARD, 20);
+            // Reads the first reward until a reward has been stored.
+            return GetInt (KEY_CURRENT_VIDEO_REWARD, Screw.Heyzap.RewardCoinValue);
         }
         set
         {
@@ -231,10 +231,9 @@ public class Settings
 		// Runs only when no gift time is stored, so later launches never reset the timer.
 		if (!HasKey(KEY_LAST_GIFT_TIME)) {
 			DateTime t1 = DateTime.Now;
-			// Back-dates the first gift time by one day less 180 seconds, so the first daily gift
-			// comes due about three minutes after first launch, if gifts follow a 24-hour
-			// interval.
-			t1 -= TimeSpan.FromSeconds (86400f - 180);
+			// Back-dates the first gift time by the gift interval less 180 seconds, so the first
+			// daily gift comes due about three minutes after first launch.
+			t1 -= TimeSpan.FromSeconds (GiftCounter.GiftTimeSeconds - 180);
 			SetLastGiftTime(t1.Ticks);
 		}
 	}

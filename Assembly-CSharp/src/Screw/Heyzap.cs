@@ -44,8 +44,8 @@ namespace Screw
             const int maxStep = 5;
             const int minStep = 2;
             // The reward drops by 2 to 4 for each video (the maximum of Random.Range is excluded)
-            // and never goes below MaxRewardCoin. With the constants at 20, it always stays 20.
-            int newReward = Mathf.Max(currentReward - UnityEngine.Random.Range(minStep, maxStep), MaxRewardCoin);
+            // and never goes below MinRewardCoin. With the constants at 20, it always stays 20.
+            int newReward = Mathf.Max(currentReward - UnityEngine.Random.Range(minStep, maxStep), MinRewardCoin);
             return newReward;
         }
 
