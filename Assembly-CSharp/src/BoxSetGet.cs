@@ -80,8 +80,8 @@ public class BoxSetGet : MonoBehaviour
         {
             if (Random.value > 0.5f)
             {
-                thisBox = Instantiate(cubeUnit1) as GameObject;
-                DontDestroyOnLoad(thisBox.gameObject);
+                thisBox = Instantiate(cubeUnit1);
+                DontDestroyOnLoad(thisBox);
                 thisBox.transform.position = VecY(pos);
                 thisBox.transform.LookAt(Vector3.zero);
                 if (Random.value > 0.5f)
@@ -93,8 +93,8 @@ public class BoxSetGet : MonoBehaviour
             }
             else
             {
-                thisBox = Instantiate(cubeUnit2) as GameObject;
-                DontDestroyOnLoad(thisBox.gameObject);
+                thisBox = Instantiate(cubeUnit2);
+                DontDestroyOnLoad(thisBox);
                 thisBox.transform.position = VecY(pos);
                 thisBox.transform.LookAt(Vector3.zero);
                 if (Random.value > 0.5f)

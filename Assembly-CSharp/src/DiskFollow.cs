@@ -35,7 +35,7 @@ public class DiskFollow : MonoBehaviour {
 	private Transform InstantNewDisk(){
 		
 		// Spawned below the track so new disks stay out of view until placed.
-		GameObject Obj = Instantiate (diskPrefab, new Vector3 (0, -5, 0), Quaternion.identity) as GameObject;
+		GameObject Obj = Instantiate (diskPrefab, new Vector3 (0, -5, 0), Quaternion.identity);
 		Transform newTran = Obj.transform;
 		newTran.SetParent (transform);
 		return newTran;
@@ -60,10 +60,10 @@ public class DiskFollow : MonoBehaviour {
 	void SettupDisk (Transform newDisk) {
 		// Places the disk distantPlayer units behind the player along its last movement; a zero
 		// translate gives a zero offset.
-		newDisk.transform.position = playerTran.transform.position - distantPlayer * playerControler.translate.normalized;
+		newDisk.position = playerTran.position - distantPlayer * playerControler.translate.normalized;
 		newDisk.localScale = localScale;
 		// Faces the ring's vertical axis at the disk's own height.
-		newDisk.LookAt (new Vector3 (0f, newDisk.transform.position.y, 0f));
+		newDisk.LookAt (new Vector3 (0f, newDisk.position.y, 0f));
 	}
 
 	IEnumerator ScaleDisk(Transform newDisk){

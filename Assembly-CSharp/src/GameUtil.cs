@@ -103,7 +103,7 @@ public class GameUtil {
 		var t = 0f;
 		while (t < duration){
 			t += Time.deltaTime;
-			int value = (int) Mathf.Lerp ( (float)fromValue, (float)toValue, t / duration);
+			int value = (int) Mathf.Lerp ( fromValue, toValue, t / duration);
 			lb.text = value.ToString();
 			yield return null;
 		}

@@ -27,7 +27,7 @@ public class GemControl : MonoBehaviour
 
     GemUnit NewGem()
     {
-        GameObject gem = Instantiate(gemPrefab, posUnUse, Quaternion.identity) as GameObject;
+        GameObject gem = Instantiate(gemPrefab, posUnUse, Quaternion.identity);
         gem.transform.SetParent(transform);
         // The player picks gems up by this tag, through the trigger.
         gem.tag = "Gem";

@@ -63,7 +63,7 @@ public class HeroScrollCtrl : MonoBehaviour
 
 		foreach(var g in hippoSource.characters)
 		{
-            GameObject i = Instantiate(g.gameObject);
+            GameObject i = Instantiate(g);
             
 			items.Add(i);
 

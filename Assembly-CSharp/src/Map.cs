@@ -21,7 +21,7 @@ public static class Map {
 		}
 		TextAsset binAsset = Resources.Load(fileMapPath) as TextAsset;
 
-		string str = (binAsset as TextAsset).text;
+		string str = binAsset.text;
         StringReader reader = new StringReader(str);
 		List<string> mapTest = new List<string>();
 		using (reader)

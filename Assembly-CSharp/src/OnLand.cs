@@ -27,7 +27,7 @@ public class OnLand : MonoBehaviour
         // Fills the pool up front; GetBox only creates more when every box is in flight.
         for(int i=0;i<numberBox;i++)
         {
-            GameObject box = Instantiate(boxPrefabs, new Vector3(0, -100, 0), Quaternion.identity) as GameObject;
+            GameObject box = Instantiate(boxPrefabs, new Vector3(0, -100, 0), Quaternion.identity);
             box.transform.SetParent(transform);
             listBox.Add(box);
         }
@@ -38,7 +38,7 @@ public class OnLand : MonoBehaviour
         GameObject box;
         if (listBox.Count == 0)
         {
-            box = Instantiate(boxPrefabs, new Vector3(0, -100, 0), Quaternion.identity) as GameObject;
+            box = Instantiate(boxPrefabs, new Vector3(0, -100, 0), Quaternion.identity);
             box.transform.SetParent(transform);
         }
         else

@@ -75,7 +75,7 @@ public class Pipe : MonoBehaviour {
 		p2 += 0.01f* p2.normalized;
 
 		Vector3 p = 0.5f *(p1 + p2);
-		Transform line = (Instantiate (quad, p, Quaternion.identity) as GameObject).transform;
+		Transform line = Instantiate (quad, p, Quaternion.identity).transform;
 		line.localScale = new Vector3 (Vector3.Distance (p1, p2), line.localScale.y, 1);
 
 		line.LookAt (Vector3.zero);

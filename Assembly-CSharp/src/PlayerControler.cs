@@ -304,7 +304,7 @@ public class PlayerControler : MonoBehaviour {
 
 		float dot = Vector3.Dot (cc, aa);
 
-		return dot > 0 ? true : false;
+		return dot > 0;
 	}
 
 

@@ -38,7 +38,7 @@ public class PoolObj : MonoBehaviour {
 		listDict.Add (type, listObj);
 
 		for (int j = 0; j < count; j++) {
-			GameObject obj =  Instantiate (prefab) as GameObject;
+			GameObject obj =  Instantiate (prefab);
 			obj.AddComponent<IndexObj> ().SetIndex (listInputObj [index].type);
 			listObj.Add (obj);
 			if (isDeActive) {
@@ -62,7 +62,7 @@ public class PoolObj : MonoBehaviour {
 		} else {
 			
 			// An empty pool grows by instantiating, so GetObj always returns an object.
-			obj = Instantiate (prefabDict [type]) as GameObject;
+			obj = Instantiate (prefabDict [type]);
 			obj.AddComponent<IndexObj> ().SetIndex (type);
 		}
 

@@ -23,6 +23,6 @@ public class TrailRenderControler : MonoBehaviour {
 
 	void ResetPos(){
 		// Kept distantPlayer behind the player along its last movement each frame.
-		transform.position = playerTran.transform.position - distantPlayer * playerControler.translate.normalized;
+		transform.position = playerTran.position - distantPlayer * playerControler.translate.normalized;
 	}
 }

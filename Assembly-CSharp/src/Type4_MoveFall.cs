@@ -46,7 +46,7 @@ public class Type4_MoveFall : MonoBehaviour
 
 			List<int> listY = pattern.GetColumn (i);
 
-			bool isCall = (i == indexCall) ? true : false;
+			bool isCall = i == indexCall;
 
 			MovePattem (listY, listCube [i], isCall);
 				
@@ -70,7 +70,7 @@ public class Type4_MoveFall : MonoBehaviour
           int location = listY [i];
           Vector3 posY = cubeUnitMain.UpdatePos (new Vector3 (0, location, 0));
           // Only the topmost block of the chosen column gets the gem flag.
-          bool isCallNn = (isCall && i == listY.Count - 1) ? true : false;
+          bool isCallNn = isCall && i == listY.Count - 1;
 
           cubeUnitMain.StartMove (posY, 7, false, isCallNn);
         } else {
@@ -84,7 +84,7 @@ public class Type4_MoveFall : MonoBehaviour
           GameObject cubeUnitExtend = PreloadScene.Instant.boxSG.GetBox (posMove, cubeUnitMain.index);
           CubeUnit cubeUnitEX = cubeUnitExtend.GetComponent<CubeUnit> ();
 
-          bool isCallNn = (isCall && i == listY.Count - 1) ? true : false;
+          bool isCallNn = isCall && i == listY.Count - 1;
           cubeUnitEX.StartMove (posY, 15, false, isCallNn);
         }
       }

@@ -56,7 +56,7 @@ public class ObjectType
       var data = stringMap[i].Split(' ');
 
       // The two integers become x and y of a point, for example "3 5" gives (3, 5).
-      listTypeTime.Add((Vector3)new Vector3(int.Parse(data[0]), int.Parse(data[1])));
+      listTypeTime.Add(new Vector3(int.Parse(data[0]), int.Parse(data[1])));
     }
   }
 }
