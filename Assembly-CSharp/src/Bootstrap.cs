@@ -25,8 +25,7 @@ public class Bootstrap : MonoBehaviour
                 TelbetorPromo.RequestTelbetorPromo();
                 Screw.Heyzap.ShowBanner();
             }
-            TimePolicy t = GetComponent<TimePolicy>();
-            if (t == null)
+            if (GetComponent<TimePolicy>() == null)
             {
                 gameObject.AddComponent<TimePolicy>();
             }

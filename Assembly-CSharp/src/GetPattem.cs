@@ -65,9 +65,7 @@ public class GetPattem {
 			id = GetEasy ();
 		}
 		
-		ObjectMap objMap = Map.getObjectMap (id);
-
-		return objMap;       
+		return Map.getObjectMap (id);       
 	}                                   
 
 

@@ -578,7 +578,7 @@ public class MainMenuCtrl : MonoBehaviour
     {
         string message;
         // take screen shot
-        bool success = ScreenCapture.Save("screenshot.png", out message);
+        ScreenCapture.Save("screenshot.png", out message);
 
         // invoke share dialog to share the score and the screenshot
         Twitter.Tweet(Twitter.ServiceType.Twitter, ShareMessage.Instance.GetShareMessage(scoreValue), message, 0.5f, 0);

@@ -21,8 +21,7 @@ public static class Map {
 		}
 		TextAsset binAsset = Resources.Load(fileMapPath) as TextAsset;
 
-		string str = binAsset.text;
-        StringReader reader = new StringReader(str);
+        StringReader reader = new StringReader(binAsset.text);
 		List<string> mapTest = new List<string>();
 		using (reader)
         {

@@ -21,7 +21,6 @@ public class MoveFall : IPatternMovement
 
     public IEnumerator Move(Pattern pattern, CubeUnit[] roads, int gems)
     {
-        bool[,] matrix = pattern.Matrix2;
         int length = pattern.Column;
         List<IntPair> gemLocations = pattern.FindGemLocations(gems);
 
@@ -41,7 +40,6 @@ public class MoveFall : IPatternMovement
 
     public IEnumerator Move(Pattern pattern, CubeUnit[] roads, bool[] gemSequence)
     {
-        bool[,] matrix = pattern.Matrix2;
         int length = pattern.Column;
         List<int> indices = pattern.PossibleGemIndices;
 
@@ -77,7 +75,6 @@ public class MoveFall : IPatternMovement
         else
         {
             Vector3 mainPos = cubeUnitMain.Position;
-            Vector3 direction = cubeUnitMain.Direction;
             
             for (int y = 0; y < column.Count; ++y)
             {

@@ -14,7 +14,6 @@ public class MoveUp : IPatternMovement
 
     public IEnumerator Move(Pattern pattern, CubeUnit[] roads, int gems)
     {
-        bool[,] matrix = pattern.Matrix2;
         int lenght = pattern.Column;
         List<IntPair> gemLocations = pattern.FindGemLocations(gems);
 
@@ -34,7 +33,6 @@ public class MoveUp : IPatternMovement
 
     public IEnumerator Move(Pattern pattern, CubeUnit[] roads, bool[] gemSequence)
     {
-        bool[,] matrix = pattern.Matrix2;
         int lenght = pattern.Column;
         List<int> indices = pattern.PossibleGemIndices;
 

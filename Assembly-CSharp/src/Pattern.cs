@@ -107,25 +107,6 @@ public class Pattern
     }
 
     /// <summary>
-    /// A copy of the cells as [row, column].
-    /// </summary>
-    public bool[,] Matrix2
-    {
-        get
-        {
-            var matrix = new bool[row, column];
-            for (int r = 0; r < row; r++)
-            {
-                for (int c = 0; c < column; c++)
-                {
-                    matrix[r, c] = this[r, c];
-                }
-            }
-            return matrix;
-        }
-    }
-
-    /// <summary>
     /// Columns holding at least one gem point, ascending.
     /// </summary>
     public List<int> PossibleGemIndices

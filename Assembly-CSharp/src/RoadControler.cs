@@ -208,8 +208,7 @@ public class RoadControler : MonoBehaviour
     bool Which(Vector3 aa, Vector3 bb)
     {
         Vector3 p1 = new Vector3(-bb.z, 0, bb.x);
-        float dot = Vector3.Dot(p1, aa);
-        return (dot > 0);
+        return Vector3.Dot(p1, aa) > 0;
     }
 
     public CubeUnit[] GetRoads(int lenght)

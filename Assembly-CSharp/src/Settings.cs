@@ -127,8 +127,7 @@ public class Settings
     }
     public static bool GetSfxEffectEnabled()
     {
-        bool flag = GetBool(KEY_SFX_EFFECT_ENABLED, false);
-        return flag;
+        return GetBool(KEY_SFX_EFFECT_ENABLED, false);
     }
 
     public static void SetSfxEffectEnabled(bool value)
@@ -138,8 +137,7 @@ public class Settings
 
     public static bool GetSfxBackgroundEnabled()
     {
-        bool flag = GetBool(KEY_SFX_BACKGROUND_ENABLED, false);
-        return flag;
+        return GetBool(KEY_SFX_BACKGROUND_ENABLED, false);
     }
 
     public static void SetSfxBackgroundEnabled(bool value)

@@ -23,7 +23,6 @@ public class Type2_MoveUp : MonoBehaviour
 
     IEnumerator Move(bool callGem, Pattern pattern)
     {
-        bool[,] matrix = pattern.Matrix2;
         int lenght = pattern.Column;
 
         CubeUnit[] listCube = PreloadScene.Instant.roadCtr.GetRoads(lenght);

@@ -35,7 +35,6 @@ public class Type3_MoveIn : MonoBehaviour
 
     IEnumerator Move(bool callGem, Pattern pattern)
     {
-        bool[,] matrix = pattern.Matrix2;
         int lenght = pattern.Column;
 
         CubeUnit[] listCube = PreloadScene.Instant.roadCtr.GetRoads(lenght);

@@ -27,7 +27,6 @@ public class Type4_MoveFall : MonoBehaviour
 
   IEnumerator Move (bool callGem, Pattern pattern)
 	{
-		bool[,] matrix = pattern.Matrix2;
 		int lenght = pattern.Column;
 
 		CubeUnit[] listCube = PreloadScene.Instant.roadCtr.GetRoads (lenght);
@@ -64,7 +63,6 @@ public class Type4_MoveFall : MonoBehaviour
       cubeUnitMain.StartMove (posReset, 7);
     } else {
       Vector3 pos = cubeUnitMain.Position;
-      Vector3 dirIndex = cubeUnitMain.Direction;
       for (int i = 0; i < listY.Count; i++) {
         if (i == 0) {
           int location = listY [i];

@@ -60,9 +60,7 @@ public class UMathsRan
     public static int Num(int min, int max)
     {
         // Adding one makes max inclusive for the int overload.
-        int num = Random.Range(min, max + 1);
-
-        return num;
+        return Random.Range(min, max + 1);
     }
 
     /// <summary>
@@ -109,9 +107,7 @@ public class UMathsRan
     /// </summary>
     public static float Num(float min, float max)
     {
-        float num = Random.Range(min, max);
-
-        return num;
+        return Random.Range(min, max);
     }
 
     /// <summary>

@@ -45,8 +45,7 @@ namespace Screw
             const int minStep = 2;
             // The reward drops by 2 to 4 for each video (the maximum of Random.Range is excluded)
             // and never goes below MinRewardCoin. With the constants at 20, it always stays 20.
-            int newReward = Mathf.Max(currentReward - UnityEngine.Random.Range(minStep, maxStep), MinRewardCoin);
-            return newReward;
+            return Mathf.Max(currentReward - UnityEngine.Random.Range(minStep, maxStep), MinRewardCoin);
         }
 
         public static void ShowBanner()
