@@ -172,7 +172,7 @@ public class EffectsTests
     {
         GameHost.Start();
         Host.Run(2);
-        var onLand = PreloadScene.Instant.onland;
+        var onLand = PreloadScene.Instance.onland;
         var runner = MainGameObject.Main.playerCtr.transform;
         runner.position += Vector3.up * 11;
         Assert.True(GameHost.RunUntil(() => onLand.listBox.Count < 10, 2));
@@ -244,7 +244,7 @@ public class EffectsTests
     public void MeshBuildersMakeTheCubesPipeAndMergedMesh()
     {
         GameHost.Start();
-        var pre = PreloadScene.Instant;
+        var pre = PreloadScene.Instance;
         var meshes = new[] { pre.cubeMesh01, pre.cubeMesh02, pre.cubeMesh1, pre.cubeMesh2 };
         Assert.Equal(new[] { 36, 36, 48, 48 }, meshes.Select(m => m.triangles.Length));
         foreach (var m in meshes) { Near(2 * Mathf.Tan(180f / Scenes.CubeNumber * Mathf.Deg2Rad) * 12, m.bounds.size.x, 0.02f); Near(1, m.bounds.size.y); Assert.Equal(m.vertices.Length, m.normals.Length); }

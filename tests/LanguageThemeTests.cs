@@ -91,7 +91,7 @@ public class LanguageThemeTests
         Assert.Equal(theme.UpTop, cubes.GetColor("_TopColor"));
         Assert.Equal(theme.Bg, cubes.GetColor("_FogColor"));
         Assert.Equal(theme.FrogBottom, colors.frogMat.GetColor("_BottomColor"));
-        var gems = PreloadScene.Instant.gemCtr;
+        var gems = PreloadScene.Instance.gemCtr;
         GemUnit gem = gems.GetComponentInChildren<GemUnit>();
         Assert.Equal(theme.Bg, gem.GetComponent<MeshRenderer>().material.GetColor("_FogColor"));
         Assert.InRange(cubes.GetFloat("_FogLerp"), 0f, 0.1f);
@@ -110,8 +110,8 @@ public class LanguageThemeTests
         Assert.Same(colors.playerMat, player.sharedMaterial);
 
         // A gem left standing from the last round goes back to the pool when the next one is built.
-        gem = gems.GetGem(PreloadScene.Instant.roadCtr.GetComponentInChildren<CubeUnit>(), Vector3.up);
-        PreloadScene.Instant.evenCtr.OpenPlayScene();
+        gem = gems.GetGem(PreloadScene.Instance.roadCtr.GetComponentInChildren<CubeUnit>(), Vector3.up);
+        PreloadScene.Instance.evenCtr.OpenPlayScene();
         Host.Step();
         Assert.NotSame(colors, ColorController.Instance);
         theme = ColorController.Instance.listColor[1];

@@ -85,7 +85,7 @@ public class PatternToolTests
         var draws = Draw(0, 16);
         Assert.Equal(new[] { "Empty" }, draws.Take(1).Select(p => p.name));
         for (int k = 1; k < 16; k += 5)
-            Assert.Single(draws.Skip(k).Take(5), p => p.name == "Empty" && p.Column == GameDefine.DeactiveLengt && p.GetColumn(0).Count == 0);
+            Assert.Single(draws.Skip(k).Take(5), p => p.name == "Empty" && p.Column == GameDefine.DeactiveLength && p.GetColumn(0).Count == 0);
         var real = draws.Where(p => p.name != "Empty").ToList();
         Assert.All(real, p => Assert.Equal(0, p.difficulty));
         Assert.Equal(5, real.Take(5).Distinct().Count());
@@ -140,7 +140,7 @@ public class PatternToolTests
     }
 
     static bool Shows(Pattern p, CubeUnit[] roads) => Enumerable.Range(0, p.Column).All(c =>
-        new[] { roads[c].Position.y }.Concat(PreloadScene.Instant.boxSG.listBoxUsing[roads[c].index].Select(g => g.transform.position.y))
+        new[] { roads[c].Position.y }.Concat(PreloadScene.Instance.boxSG.listBoxUsing[roads[c].index].Select(g => g.transform.position.y))
             .Select(y => (int)System.Math.Round(y)).OrderBy(y => y).SequenceEqual(p.GetColumn(c).DefaultIfEmpty(-5)));
 
     [Fact]
@@ -193,18 +193,18 @@ public class PatternToolTests
 
         Assert.True(GameHost.RunUntil(() => Scenes.Named.ContainsKey("Player") && PatternMovementController.Instance != null, 2));
         GameHost.Find<PlayerControler>("Player").enabled = false; // the ring's indices stay put
-        var road = PreloadScene.Instant.roadCtr;
-        void Restore() { road.Reset(); PreloadScene.Instant.boxSG.ResetListBox(); Host.Step(); }
+        var road = PreloadScene.Instance.roadCtr;
+        void Restore() { road.Reset(); PreloadScene.Instance.boxSG.ResetListBox(); Host.Step(); }
         var ec = new GameObject("Enemy", typeof(EnemyControl), typeof(Type1_MoveDown), typeof(Type2_MoveUp), typeof(Type3_MoveIn), typeof(Type4_MoveFall)).GetComponent<EnemyControl>();
         // At home Type3 stops before its first column, Type1 sinks anyway: one sunk stretch per five calls.
         int sunk = 0;
         for (int i = 0; i < 5; i++)
         {
             Restore();
-            var roads = road.GetRoads(GameDefine.DeactiveLengt);
+            var roads = road.GetRoads(GameDefine.DeactiveLength);
             int n = ec.CallEnemy();
             Host.Run(1.5f);
-            if (roads.All(r => r.Position.y < -4.99f)) { sunk++; Assert.Equal(GameDefine.DeactiveLengt, n); }
+            if (roads.All(r => r.Position.y < -4.99f)) { sunk++; Assert.Equal(GameDefine.DeactiveLength, n); }
             else Assert.All(roads, r => Assert.Equal(0, r.Position.y, 3));
         }
         Assert.Equal(1, sunk);
@@ -233,10 +233,10 @@ public class PatternToolTests
         var lifted = new Pattern();
         lifted.FromDataString("moveType: 4\nsize: 2 1\ngems: 2,0\n#\n.\n");
         Restore();
-        PreloadScene.Instant.gemCtr.Resetgem();
+        PreloadScene.Instance.gemCtr.Resetgem();
         PatternMovementController.Instance.Move(lifted, road.GetRoads(1), 1);
         Host.Run(1.5f);
-        Assert.Single(PreloadScene.Instant.gemCtr.GetComponentsInChildren<GemUnit>(), g => g.IsOn());
+        Assert.Single(PreloadScene.Instance.gemCtr.GetComponentsInChildren<GemUnit>(), g => g.IsOn());
         Assert.Empty(Host.Errors);
     }
 }

@@ -9,12 +9,12 @@ public class RoundTests
     /// <summary>A player: jumps when a hole or a higher wall is two cubes ahead (a hole also one), and again when coming down over a hole or dropping into one.</summary>
     public static void AutoPlay(float seconds, System.Func<bool> until)
     {
-        var road = PreloadScene.Instant.roadCtr;
+        var road = PreloadScene.Instance.roadCtr;
         for (int f = 0; f < seconds * 60 && !until(); f++)
         {
             var runner = MainGameObject.Main.playerCtr;
             System.Func<int, float> height = k => { int i = (road.index - k + road.childCount) % road.childCount;
-                return road.listCubeUnit[i].transform.position.y + PreloadScene.Instant.boxSG.listBoxUsing[i].Count; };
+                return road.listCubeUnit[i].transform.position.y + PreloadScene.Instance.boxSG.listBoxUsing[i].Count; };
             float at = Mathf.Max(0, height(0));
             System.Func<int, bool> off = k => height(k) > at + 0.3f || height(k) < -0.3f;
             bool tap = !runner.isJumping && !runner.isFalling ? !off(1) && off(2) || height(1) < -0.3f
@@ -35,7 +35,7 @@ public class RoundTests
         Assert.Equal(MainState.State.Play, MainState.state);
         AutoPlay(60, () => MainMenuCtrl.scoreValue >= 3);
         Assert.True(MainMenuCtrl.scoreValue >= 3);
-        var road = PreloadScene.Instant.roadCtr;
+        var road = PreloadScene.Instance.roadCtr;
         CubeUnit ahead = road.listCubeUnit[(road.index - 2 + road.childCount) % road.childCount];
         int coins = MainGameObject.Main.playerCtr.CoinEarn;
         ahead.StartMove(ahead.UpdatePos(Vector3.zero), 7, false, true, null, false);
@@ -80,8 +80,8 @@ public class RoundTests
         Assert.NotSame(before, MainGameObject.Main);
         Assert.True(Scenes.Named["Home"].activeSelf);
         Assert.False(Scenes.Named["GameOver"].activeSelf);
-        Assert.False(PreloadScene.Instant.roadCtr.isGameover);
-        Assert.All(PreloadScene.Instant.boxSG.listBoxUsing, l => Assert.Empty(l));
+        Assert.False(PreloadScene.Instance.roadCtr.isGameover);
+        Assert.All(PreloadScene.Instance.boxSG.listBoxUsing, l => Assert.Empty(l));
         Assert.Equal(0, MainMenuCtrl.scoreValue);
         Host.Tap(X, Y);
         Assert.Equal(MainState.State.Play, MainState.state);

@@ -174,7 +174,7 @@ public class RulesTests
         GameHost.Empty();
         GameSound.Initialize();
         Assert.Equal((true, true), Plays());
-        GameSound.SoundeEffectEnabled = false;
+        GameSound.SoundEffectEnabled = false;
         Assert.Equal((false, true), Plays());
         PlayerPrefs.Save();
 
@@ -182,7 +182,7 @@ public class RulesTests
         GameSound.Initialize();
         Assert.Equal((false, true), Plays());
         GameSound.BackgroundMusicEnabled = false;
-        GameSound.SoundeEffectEnabled = true;
+        GameSound.SoundEffectEnabled = true;
         Assert.Equal((true, false), Plays());
     }
 

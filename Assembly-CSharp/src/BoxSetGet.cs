@@ -21,7 +21,7 @@ public class BoxSetGet : MonoBehaviour
         posUnUse = Vector3.down * 100;
         // Needs one list per column, so cubeNumber on the circle creator must be set before this
         // Start runs.
-        listBoxUsing = new List<GameObject>[PreloadScene.Instant.circleCreaterScript.cubeNumber];
+        listBoxUsing = new List<GameObject>[PreloadScene.Instance.circleCreaterScript.cubeNumber];
         for (int i = 0; i < listBoxUsing.Length; i++)
         {
             listBoxUsing[i] = new List<GameObject>();
@@ -54,7 +54,7 @@ public class BoxSetGet : MonoBehaviour
     /// Blocks in the column start falling and are then dropped from tracking. They do not go back
     /// to the pool here, so the pool only gets them back through SetBox from elsewhere.
     /// </summary>
-    public void MoveCollumDown(int index)
+    public void MoveColumnDown(int index)
     {
         if (listBoxUsing[index].Count > 0)
         {

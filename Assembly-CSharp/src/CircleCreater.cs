@@ -44,7 +44,7 @@ public class CircleCreater : MonoBehaviour
 
     private void SettingCubeUnit()
     {
-        cubeUnit1.GetComponent<MeshFilter>().mesh = PreloadScene.Instant.GetCubeMesh1;
+        cubeUnit1.GetComponent<MeshFilter>().mesh = PreloadScene.Instance.GetCubeMesh1;
         cubeUnit1.GetComponent<MeshRenderer>().material = cubeMat;
         
         var box1 = cubeUnit1.GetComponent<BoxCollider>();
@@ -52,7 +52,7 @@ public class CircleCreater : MonoBehaviour
         box1.size = new Vector3(1, 1, 1);
         
 
-        cubeUnit2.GetComponent<MeshFilter>().mesh = PreloadScene.Instant.GetCubeMesh2;
+        cubeUnit2.GetComponent<MeshFilter>().mesh = PreloadScene.Instance.GetCubeMesh2;
         cubeUnit2.GetComponent<MeshRenderer>().material = cubeMat;
 
         var box2 = cubeUnit2.GetComponent<BoxCollider>();

@@ -83,7 +83,7 @@ public class ColorController : MonoBehaviour {
 		gemMat.SetColor ("_FogColor", listColor [i].Bg);
 
 
-		PreloadScene.Instant.gemCtr.ChangeFogColor (listColor [i].Bg);
+		PreloadScene.Instance.gemCtr.ChangeFogColor (listColor [i].Bg);
 	}
 
 	public Color GetBgColor {
@@ -136,6 +136,6 @@ public class ColorController : MonoBehaviour {
 	}
 
 	private void ResetGem(){
-		PreloadScene.Instant.gemCtr.Resetgem ();
+		PreloadScene.Instance.gemCtr.Resetgem ();
 	}
 }

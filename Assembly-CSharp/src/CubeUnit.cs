@@ -84,7 +84,7 @@ public class CubeUnit : MonoBehaviour
         isMoving = false;
         if (isGemBack)
         {
-            PreloadScene.Instant.gemCtr.SetGem(gem.gameObject, gem);
+            PreloadScene.Instance.gemCtr.SetGem(gem.gameObject, gem);
         }
     }
 
@@ -120,7 +120,7 @@ public class CubeUnit : MonoBehaviour
         withGem = false;
         Vector3 gemPos = gemLocation != null ? new Vector3(to.x, gemLocation.i, to.z) : to + Vector3.up;
         gemOffset = gemPos - to;
-        gem = PreloadScene.Instant.gemCtr.GetGem(this, transform.position + gemOffset);
+        gem = PreloadScene.Instance.gemCtr.GetGem(this, transform.position + gemOffset);
     }
 
     void Update()
@@ -151,7 +151,7 @@ public class CubeUnit : MonoBehaviour
         // sunk, goes back to the pool.
         if (transform.parent == null && transform.position == DownPosition())
         {
-            PreloadScene.Instant.boxSG.SetBox(gameObject);
+            PreloadScene.Instance.boxSG.SetBox(gameObject);
         }
     }
 }

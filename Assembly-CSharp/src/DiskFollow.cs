@@ -52,12 +52,12 @@ public class DiskFollow : MonoBehaviour {
 	void CallDisk(){
 		
 		Transform newDisk = GetDisk ();
-		SettupDisk (newDisk);
+		SetupDisk (newDisk);
 		StartCoroutine (ScaleDisk (newDisk));
 	
 	}
 
-	void SettupDisk (Transform newDisk) {
+	void SetupDisk (Transform newDisk) {
 		// Places the disk distantPlayer units behind the player along its last movement; a zero
 		// translate gives a zero offset.
 		newDisk.position = playerTran.position - distantPlayer * playerControler.translate.normalized;

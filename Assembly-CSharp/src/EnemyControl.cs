@@ -67,7 +67,7 @@ public class EnemyControl : MonoBehaviour {
         return tempValue;
     }
 
-    public bool isCallGemThisPattem()
+    public bool isCallGemThisPattern()
     {
         if (listBolGem.Count == 0)
         {
@@ -80,7 +80,7 @@ public class EnemyControl : MonoBehaviour {
 
     public void CallPattern(Pattern pattern, CubeUnit[] roads)
     {
-        var callGem = isCallGemThisPattem();
+        var callGem = isCallGemThisPattern();
 
         // Consumes a type draw only to keep the cycle advancing; the result is discarded.
         GetBol();
@@ -98,7 +98,7 @@ public class EnemyControl : MonoBehaviour {
         }
         else
         {
-            var callGem = isCallGemThisPattem();
+            var callGem = isCallGemThisPattern();
             var random = Random.value;
             index =Type3_MoveIn.instance.MoveUpCubes(callGem);
         }

@@ -7,10 +7,10 @@ public class GameDefine
     /// <summary>
     /// Length of a sunk stretch: one jump wide.
     /// </summary>
-    public const int DeactiveLengt = 5;
+    public const int DeactiveLength = 5;
 
     /// <summary>
     /// Plain road cubes between two patterns, room to land and take off again.
     /// </summary>
-    public const int Distant2Pattem = 4;
+    public const int DistanceBetweenPatterns = 4;
 }

@@ -102,7 +102,7 @@ public class GameOverScript : MonoBehaviour {
     {
         MainState.StatePlay();
         SameDirect();
-        PreloadScene.Instant.roadCtr.StartCallEnemy();
+        PreloadScene.Instance.roadCtr.StartCallEnemy();
 
         gameObject.SetActive(false);
     }
@@ -117,8 +117,8 @@ public class GameOverScript : MonoBehaviour {
 
     void SameDirect()
     {
-        PreloadScene.Instant.evenCtr.OpenPlayScene();
-        PreloadScene.Instant.boxSG.ResetListBox();
+        PreloadScene.Instance.evenCtr.OpenPlayScene();
+        PreloadScene.Instance.boxSG.ResetListBox();
         MenuScript.Menu.inGameScript.ResetScore();
         ReSet();
     }

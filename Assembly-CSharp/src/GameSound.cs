@@ -2,24 +2,24 @@ using UnityEngine;
 
 public class GameSound {
 
-	private static bool soundeEffectEnabled;
+	private static bool soundEffectEnabled;
 	private static bool backgroundMusicEnabled;
 
 	public static void Initialize()
 	{
 		// Missing keys default to 1, so both start enabled; a stored -1 reads as disabled.
-		soundeEffectEnabled = PlayerPrefs.GetInt ("Audio-Sfx-Enabled", 1) > 0;
+		soundEffectEnabled = PlayerPrefs.GetInt ("Audio-Sfx-Enabled", 1) > 0;
 		backgroundMusicEnabled = PlayerPrefs.GetInt ("Audio-Background-Enabled", 1) > 0;
 	}
 
-	public static bool SoundeEffectEnabled
+	public static bool SoundEffectEnabled
 	{
 		get{
-			return soundeEffectEnabled;
+			return soundEffectEnabled;
 		}
 
 		set{
-			soundeEffectEnabled = value;
+			soundEffectEnabled = value;
 			// Stores 1 or -1, and Initialize treats anything above 0 as enabled.
 			PlayerPrefs.SetInt ("Audio-Sfx-Enabled", value ? 1 : -1);
 		}
@@ -40,7 +40,7 @@ public class GameSound {
 	public static void PlaySoundEffect( AudioSource audio )
 	{
 		// Only starting playback is gated; pause, resume and stop ignore these settings.
-		if (soundeEffectEnabled) {
+		if (soundEffectEnabled) {
 			audio.Play ();
 		}
 	}

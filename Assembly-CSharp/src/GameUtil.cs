@@ -295,10 +295,10 @@ public class GameUtil {
 		mat.SetFloat (alphaPropertyName, toAlpha);
 	}
 
-	public static void SetLayerRecurtive ( GameObject obj, int layer){
+	public static void SetLayerRecursive ( GameObject obj, int layer){
 		obj.layer = layer;
 		for ( int i = 0; i < obj.transform.childCount; i++){
-			SetLayerRecurtive ( obj.transform.GetChild(i).gameObject, layer);
+			SetLayerRecursive ( obj.transform.GetChild(i).gameObject, layer);
 		}
 	}
 	

@@ -33,7 +33,7 @@ public class GemControl : MonoBehaviour
         gem.tag = "Gem";
         gem.GetComponent<BoxCollider>().isTrigger = true;
         GemUnit gemUnit = gem.GetComponent<GemUnit>();
-        gemUnit.EnabeBox(false);
+        gemUnit.EnableBox(false);
         gemUnit.SetFogColor(fogColor);
         return gemUnit;
     }
@@ -57,7 +57,7 @@ public class GemControl : MonoBehaviour
         gem.transform.position = pos;
         gem.SetCubeUnit(cube);
         gem.SetOn();
-        gem.EnabeBox(true);
+        gem.EnableBox(true);
         gem.FadeIn(0.2f);
         return gem;
     }
@@ -71,7 +71,7 @@ public class GemControl : MonoBehaviour
         if (listGemUsing.Remove(gemUnit))
         {
             gemUnit.SetOff();
-            gemUnit.EnabeBox(false);
+            gemUnit.EnableBox(false);
             gem.transform.position = posUnUse;
             listGem.Add(gemUnit);
         }
@@ -99,9 +99,9 @@ public class GemControl : MonoBehaviour
     public void HitPlayer(GameObject gem, GemUnit gemUnit)
     {
         gemUnit.ReSetCubeUnit();
-        gemUnit.EnabeBox(false);
+        gemUnit.EnableBox(false);
         gemUnit.FadeOut(0.2f);
         Vector3 pos = gem.transform.position;
-        PreloadScene.Instant.onland.HitGem(pos, new Vector3(-pos.z, 0, pos.x));
+        PreloadScene.Instance.onland.HitGem(pos, new Vector3(-pos.z, 0, pos.x));
     }
 }

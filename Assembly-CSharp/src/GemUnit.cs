@@ -12,7 +12,7 @@ public class GemUnit : MonoBehaviour {
 	public State state = State.Off;
 	private Material mat;
 	private BoxCollider box;
-	private bool fadeding = false;
+	private bool fading = false;
 
 	void Awake(){
 
@@ -61,13 +61,13 @@ public class GemUnit : MonoBehaviour {
 	IEnumerator StartFadeOut(float duration){
 
 		// Waits for a running fade so fade-in and fade-out never drive alpha and scale at once.
-		while (fadeding) {
+		while (fading) {
 			yield return null;
 		}
 
 		// Marked Off before the animation so the player cannot collect it again while it shrinks.
 		SetOff ();
-		fadeding = true;
+		fading = true;
 
 		float elapsed = 0;
 		mat.SetFloat ("_alpha", 1);
@@ -85,10 +85,10 @@ public class GemUnit : MonoBehaviour {
 		mat.SetFloat ("_alpha", 0);
 		transform.localScale = Vector3.zero;
 
-		// Hands the gem back to the gem controller only after it is invisible; fadeding is cleared
+		// Hands the gem back to the gem controller only after it is invisible; fading is cleared
 		// after that.
-		PreloadScene.Instant.gemCtr.SetGem (gameObject, gemunit);
-		fadeding = false;
+		PreloadScene.Instance.gemCtr.SetGem (gameObject, gemunit);
+		fading = false;
 	}
 
 	public void FadeIn(float duration){
@@ -96,11 +96,11 @@ public class GemUnit : MonoBehaviour {
 	}
 
 	IEnumerator StartFadeIn(float duration){
-		while (fadeding) {
+		while (fading) {
 			yield return null;
 		}
 
-		fadeding = true;
+		fading = true;
 
 		float elapsed = 0;
 		mat.SetFloat ("_alpha", 0);
@@ -116,7 +116,7 @@ public class GemUnit : MonoBehaviour {
 		mat.SetFloat ("_alpha", 1);
 		transform.localScale = Vector3.one;
 
-		fadeding = false;
+		fading = false;
 	}
 
 	public void SetFogColor(Color col){
@@ -124,7 +124,7 @@ public class GemUnit : MonoBehaviour {
 	}
 
 
-	public void EnabeBox(bool isEnable){
+	public void EnableBox(bool isEnable){
 		box.enabled = isEnable;
 	}
 

@@ -11,10 +11,10 @@ public class LaguageMenu : MonoBehaviour {
 
     void Start () {
         source = LocalizeSource.Instance;
-        BuilMenu();
+        BuildMenu();
     }
 
-    void BuilMenu()
+    void BuildMenu()
     {
         var supportedLanguages = source.supportedLanguages();
         GameObject tmp = null;

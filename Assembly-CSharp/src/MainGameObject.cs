@@ -21,13 +21,13 @@ public class MainGameObject : MonoBehaviour
 	public void SetPlayerTrans()
 	{
 		// PreloadScene must already be awake.
-		PreloadScene.Instant.roadCtr.SetPlayer (playerCtr.transform);
+		PreloadScene.Instance.roadCtr.SetPlayer (playerCtr.transform);
 	}
 
 	void Start () 
 	{
-		PreloadScene.Instant.boxSG.ResetListBox();
-		PreloadScene.Instant.roadCtr.Reset();
+		PreloadScene.Instance.boxSG.ResetListBox();
+		PreloadScene.Instance.roadCtr.Reset();
 		colorCtr.FadeGame();
 	}
 	

@@ -384,7 +384,7 @@ public class MainMenuCtrl : MonoBehaviour
         MainAudio.Main.PlaySound(TypeAudio.StartGame);
         state = State.GAME_PLAYING;
         MainState.StatePlay();
-        PreloadScene.Instant.roadCtr.StartCallEnemy();
+        PreloadScene.Instance.roadCtr.StartCallEnemy();
         scoreText.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -115);
         scoreText.gameObject.SetActive(true);
         // Moved out from under menuGameOver, where the last game over put it.

@@ -204,6 +204,6 @@ public class MeshMaker : MonoBehaviour {
 
         // The first argument is the cubeMesh01 field, set by MakeCube01, which ran before this
         // call.
-        PreloadScene.Instant.SetCubeMesh(cubeMesh01, this.cubeMesh02, cubeMesh1, cubeMesh2);
+        PreloadScene.Instance.SetCubeMesh(cubeMesh01, this.cubeMesh02, cubeMesh1, cubeMesh2);
     }
 }

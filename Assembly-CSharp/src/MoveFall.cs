@@ -93,7 +93,7 @@ public class MoveFall : IPatternMovement
                     int yValue = column[y];
                     pos = mainPos + new Vector3(0, yValue, 0);
                     Vector3 posFrom = new Vector3(pos.x, pos.y + bonusY, pos.z);
-                    GameObject go = PreloadScene.Instant.boxSG.GetBox(posFrom, cubeUnitMain.index);
+                    GameObject go = PreloadScene.Instance.boxSG.GetBox(posFrom, cubeUnitMain.index);
                     obj = go.GetComponent<CubeUnit>();
 
                     speed = 15;

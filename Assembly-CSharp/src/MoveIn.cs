@@ -82,7 +82,7 @@ public class MoveIn : IPatternMovement
             // x and z come from direction * 15 alone. For example, direction (1,0,0), mainPos
             // (3,2,0) and yValue 1 give a start of (15,3,0) and a target of (3,3,0).
             Vector3 posFrom = direction * 15 + new Vector3(0, yValue + mainPos.y, 0);
-            GameObject go = PreloadScene.Instant.boxSG.GetBox(posFrom, cubeUnitMain.index);
+            GameObject go = PreloadScene.Instance.boxSG.GetBox(posFrom, cubeUnitMain.index);
             CubeUnit obj = go.GetComponent<CubeUnit>();
             // New cubes slide in at speed 11. The gem goes only on the last row's cube.
             obj.StartMove(pos, 11, isReachTop: false, withGem: withGem && y == column.Count - 1, gemLocation: gemPos, isSmoothing: false);

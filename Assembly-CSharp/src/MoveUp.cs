@@ -14,10 +14,10 @@ public class MoveUp : IPatternMovement
 
     public IEnumerator Move(Pattern pattern, CubeUnit[] roads, int gems)
     {
-        int lenght = pattern.Column;
+        int length = pattern.Column;
         List<IntPair> gemLocations = pattern.FindGemLocations(gems);
 
-        for (int i = 0; i < lenght; ++i)
+        for (int i = 0; i < length; ++i)
         {
             yield return new WaitForSeconds(0.1f);
             if (MainState.state != MainState.State.Play)
@@ -33,11 +33,11 @@ public class MoveUp : IPatternMovement
 
     public IEnumerator Move(Pattern pattern, CubeUnit[] roads, bool[] gemSequence)
     {
-        int lenght = pattern.Column;
+        int length = pattern.Column;
         List<int> indices = pattern.PossibleGemIndices;
 
         int gemIndex = 0;
-        for (int i = 0; i < lenght; ++i) {
+        for (int i = 0; i < length; ++i) {
             yield return new WaitForSeconds(0.1f);
             if (MainState.state != MainState.State.Play)
             {
@@ -80,7 +80,7 @@ public class MoveUp : IPatternMovement
                 }
                 else
                 {
-                    GameObject go = PreloadScene.Instant.boxSG.GetBox(mainPos, cubeUnitMain.index);
+                    GameObject go = PreloadScene.Instance.boxSG.GetBox(mainPos, cubeUnitMain.index);
                     CubeUnit obj = go.GetComponent<CubeUnit>();
 
                     int yValue = column[y];

@@ -85,7 +85,7 @@ public class NationalControl : MonoBehaviour
         // The wave happens with probability 1 − percentWave.
         if(Random.value > percentWave)
         {
-            WaveControl.Instant.CallWave(leaf.transform.position, false, false);
+            WaveControl.Instance.CallWave(leaf.transform.position, false, false);
         }
 
         // Parked far below the scene, out of view, before it goes back into the pool.

@@ -106,7 +106,7 @@ public class OnLand : MonoBehaviour
         // Only about 60% of landed boxes start a wave.
         if (Random.value > 0.4f)
         {
-            WaveControl.Instant.CallWave(box.position,false,false);
+            WaveControl.Instance.CallWave(box.position,false,false);
         }
 
         // Parking the box and returning it to the list lets GetBox reuse it.

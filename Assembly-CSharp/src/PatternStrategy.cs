@@ -102,7 +102,7 @@ public class PatternStrategy : IPatternStrategy
 
         if (NextPatternEmpty())
         {
-            return Pattern.EmptyPattern(GameDefine.DeactiveLengt);
+            return Pattern.EmptyPattern(GameDefine.DeactiveLength);
         }
        
         int nextIndex = 0;

@@ -21,6 +21,6 @@ public class PauseGame : MonoBehaviour {
     }
     void EvenMid()
     {
-        PreloadScene.Instant.evenCtr.OpenPlayScene();
+        PreloadScene.Instance.evenCtr.OpenPlayScene();
     }
 }

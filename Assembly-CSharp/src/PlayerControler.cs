@@ -71,7 +71,7 @@ public class PlayerControler : MonoBehaviour {
 				yield return null;
 			}
 
-			WaveControl.Instant.CallWave (new Vector3 (transform.position.x, -0.15f, transform.position.z), true, true);
+			WaveControl.Instance.CallWave (new Vector3 (transform.position.x, -0.15f, transform.position.z), true, true);
 		
 			yield return new WaitForSeconds (0.18f);
 
@@ -188,7 +188,7 @@ public class PlayerControler : MonoBehaviour {
 
 	void CallLand(float thisStep){
 		
-		PreloadScene.Instant.onland.Landing (thisStep, transform.position, directOnLand);
+		PreloadScene.Instance.onland.Landing (thisStep, transform.position, directOnLand);
 	}
 
 	void OnTriggerEnter(Collider other){
@@ -199,7 +199,7 @@ public class PlayerControler : MonoBehaviour {
 				
 				MainAudio.Main.PlaySound (TypeAudio.Gem);
 				CoinEarn++;
-				PreloadScene.Instant.gemCtr.HitPlayer (other.gameObject, gemUnit);
+				PreloadScene.Instance.gemCtr.HitPlayer (other.gameObject, gemUnit);
 			}
 		} 
 		
@@ -278,7 +278,7 @@ public class PlayerControler : MonoBehaviour {
 
 			StartCoroutine (WaitOpenHomeScene());
 			MainGameObject.Main.camCtr.DelayStop ();
-			PreloadScene.Instant.roadCtr.isGameover = true;
+			PreloadScene.Instance.roadCtr.isGameover = true;
 			StartCoroutine( TimeUtils.WaitForRealSeconds (0, ()=>{
 				ScreenCapture.Capture();
 			}));
@@ -310,9 +310,9 @@ public class PlayerControler : MonoBehaviour {
 
 	IEnumerator WaitOpenHomeScene(){
 		
-		PreloadScene.Instant.roadCtr.StopCallEnemy ();
+		PreloadScene.Instance.roadCtr.StopCallEnemy ();
 		yield return  new WaitForSeconds (0.5f);
-		PreloadScene.Instant.evenCtr.GameOver ();
+		PreloadScene.Instance.evenCtr.GameOver ();
 		yield return  new WaitForSeconds (2f);
 		rb.isKinematic = true;
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the shared controllers and block meshes, reached through the static Instant property.
+/// Holds the shared controllers and block meshes, reached through the static Instance property.
 /// </summary>
 public class PreloadScene: MonoBehaviour
 {
@@ -35,7 +35,7 @@ public class PreloadScene: MonoBehaviour
 	void Start () 
 	{
 	}
-	public static PreloadScene Instant{
+	public static PreloadScene Instance{
 		get {return preload;}
 	
 	}

@@ -21,14 +21,14 @@ public class RoadControler : MonoBehaviour
     private int pointCallEnemySave;
     private int distantCallEnemySave;
 
-    private Transform[] listChirld;
+    private Transform[] listChild;
     private Transform player;
    
     private void Awake()
     {
         // The cubes must be instantiated under this transform before childCount is read, otherwise
         // the lists below would be built empty.
-        PreloadScene.Instant.circleCreaterScript.InstantCube(transform);
+        PreloadScene.Instance.circleCreaterScript.InstantCube(transform);
         childCount = transform.childCount;
         SetChildList();
     }
@@ -49,11 +49,11 @@ public class RoadControler : MonoBehaviour
             listCubeUnit[i].StopMove();
             if (i >= 4 && i < 38)
             {
-                listChirld[i].position = new Vector3(listChirld[i].position.x, -5, listChirld[i].position.z);
+                listChild[i].position = new Vector3(listChild[i].position.x, -5, listChild[i].position.z);
             }
             else
             {
-                listChirld[i].position = new Vector3(listChirld[i].position.x, 0, listChirld[i].position.z);
+                listChild[i].position = new Vector3(listChild[i].position.x, 0, listChild[i].position.z);
             }
             listCubeUnit[i].ResetGem();
         }
@@ -82,18 +82,18 @@ public class RoadControler : MonoBehaviour
         // (5 - 40 + 60) % 60 = 25.
         int childIndexUp = RotateIndex(index, 40);
         listCubeUnit[childIndexUp].StopMove();
-        listChirld[childIndexUp].position = new Vector3(listChirld[childIndexUp].position.x, 0, listChirld[childIndexUp].position.z);
+        listChild[childIndexUp].position = new Vector3(listChild[childIndexUp].position.x, 0, listChild[childIndexUp].position.z);
     }
 
 
 
     private void SetChildList()
     {
-        listChirld = new Transform[childCount];
+        listChild = new Transform[childCount];
         listCubeUnit = new CubeUnit[childCount];
         for (int i = 0; i < childCount; i++)
         {
-            listChirld[i] = transform.GetChild(i);
+            listChild[i] = transform.GetChild(i);
             listCubeUnit[i] = transform.GetChild(i).GetComponent<CubeUnit>();
         }
 
@@ -128,10 +128,10 @@ public class RoadControler : MonoBehaviour
     /// Steps maxIndex back by the pattern length plus the gap between patterns, wrapping on the
     /// ring. With childCount 60, maxIndex 3 and a bound of 10, the result is 3 + 60 - 10 = 53.
     /// </summary>
-    private void SetMaxIndex(int lenght)
+    private void SetMaxIndex(int length)
     {
-        int distant = GameDefine.Distant2Pattem;
-        int boundIndex = distant + lenght;
+        int distant = GameDefine.DistanceBetweenPatterns;
+        int boundIndex = distant + length;
         if (maxIndex - boundIndex < 0)
         {
             maxIndex = maxIndex + childCount;
@@ -161,7 +161,7 @@ public class RoadControler : MonoBehaviour
     {
         // Which compares the player with the cube it is heading for; once the player has passed
         // it, the index moves on by one.
-        if (Which(player.position, listChirld[index].position))
+        if (Which(player.position, listChild[index].position))
         {
             index = RotateIndex(index);
             // During warm-up no patterns are started, so the call point and maxIndex move along
@@ -177,16 +177,16 @@ public class RoadControler : MonoBehaviour
             }
             // Sinking the cube ahead has to happen before lifting the cube behind, because both
             // are worked out from the index that was just updated.
-            MoveChilrdDown();
+            MoveChildDown();
             MoveChildUp();
         }
     }
 
-    private void MoveChilrdDown()
+    private void MoveChildDown()
     {
         // Same as RotateIndex(index, -4): the cube four steps ahead, wrapped around the ring.
         int downIndex = RotateIndex(index, childCount - 4);
-        PreloadScene.Instant.boxSG.MoveCollumDown(downIndex);
+        PreloadScene.Instance.boxSG.MoveColumnDown(downIndex);
         Vector3 toPosition = listCubeUnit[downIndex].DownPosition();
         listCubeUnit[downIndex].StartMove(toPosition, 7.5f, false, false, false);
         listCubeUnit[downIndex].MoveGem();
@@ -211,10 +211,10 @@ public class RoadControler : MonoBehaviour
         return Vector3.Dot(p1, aa) > 0;
     }
 
-    public CubeUnit[] GetRoads(int lenght)
+    public CubeUnit[] GetRoads(int length)
     {
-        CubeUnit[] cubeUnits = new CubeUnit[lenght];
-        for (int sIndex = 0; sIndex < lenght; sIndex++)
+        CubeUnit[] cubeUnits = new CubeUnit[length];
+        for (int sIndex = 0; sIndex < length; sIndex++)
         {
             int idx = RotateIndex(maxIndex - sIndex);
             cubeUnits[sIndex] = listCubeUnit[idx];

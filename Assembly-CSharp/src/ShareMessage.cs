@@ -27,13 +27,13 @@ public class ShareMessage : ScriptableObject {
 	/// Fills {HASH}, {SCORE} and {LINK} for the current Localizer language, e.g. a score of 120
 	/// puts "120" in place of {SCORE}.
 	/// </summary>
-	public string GetShareMessage( int hightscore )
+	public string GetShareMessage( int highScore )
 	{
 		
 		SystemLanguage lang = Localizer.Language;
 		string template = GetMessage (lang, Application.platform);
 		template = template.Replace ("{HASH}", instance.appHashTag);
-		template = template.Replace ("{SCORE}", hightscore.ToString ());
+		template = template.Replace ("{SCORE}", highScore.ToString ());
 		string storeLink = GetStoreLink(Application.platform);
 		return template.Replace ("{LINK}", storeLink);
 	}

@@ -42,7 +42,7 @@ public class StartGameScript : MonoBehaviour
         state = StateStartGame.inState;
         MenuScript.Menu.DisPlayStartGame(false);
         MenuScript.Menu.DisPlayIngame(true);
-        PreloadScene.Instant.roadCtr.StartCallEnemy();
+        PreloadScene.Instance.roadCtr.StartCallEnemy();
     }
     public void ButtonSoundClicked()
     {

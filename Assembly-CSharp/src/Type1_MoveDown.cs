@@ -22,8 +22,8 @@ public class Type1_MoveDown : MonoBehaviour
 
     IEnumerator Move()
     {
-        maxCol = GameDefine.DeactiveLengt;
-        CubeUnit[] listCube = PreloadScene.Instant.roadCtr.GetRoads(maxCol);
+        maxCol = GameDefine.DeactiveLength;
+        CubeUnit[] listCube = PreloadScene.Instance.roadCtr.GetRoads(maxCol);
         // Columns start 0.15 s apart, and the loop does not stop when the game leaves Play.
         for (int i = 0; i < maxCol; ++i) {
             yield return new WaitForSeconds(0.15f);

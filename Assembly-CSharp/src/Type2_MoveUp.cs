@@ -23,19 +23,19 @@ public class Type2_MoveUp : MonoBehaviour
 
     IEnumerator Move(bool callGem, Pattern pattern)
     {
-        int lenght = pattern.Column;
+        int length = pattern.Column;
 
-        CubeUnit[] listCube = PreloadScene.Instant.roadCtr.GetRoads(lenght);
+        CubeUnit[] listCube = PreloadScene.Instance.roadCtr.GetRoads(length);
 
-        // -1 means no column is chosen. Otherwise one column in [0, lenght) is picked to receive
+        // -1 means no column is chosen. Otherwise one column in [0, length) is picked to receive
         // the gem.
         int indexCall = -1;
         if (callGem)
         {
-            indexCall = UnityEngine.Random.Range(0, lenght);
+            indexCall = UnityEngine.Random.Range(0, length);
         }
 
-        for (int i = 0; i < lenght; ++i)
+        for (int i = 0; i < length; ++i)
         {
             yield return new WaitForSeconds(0.1f);
             if (MainState.state != MainState.State.Play)
@@ -52,11 +52,11 @@ public class Type2_MoveUp : MonoBehaviour
             {
                 isCall = false;
             }
-            MovePattem(listY, listCube[i], isCall);
+            MovePattern(listY, listCube[i], isCall);
         }
     }
 
-    void MovePattem(List<int> listY, CubeUnit cubeUnitMain, bool isCall)
+    void MovePattern(List<int> listY, CubeUnit cubeUnitMain, bool isCall)
     {
         // An empty column lowers the base cube by -5 with no gem, so a gem chosen for an empty
         // column is not placed.
@@ -91,7 +91,7 @@ public class Type2_MoveUp : MonoBehaviour
                 {
                     // Extra cubes spawn at the base cube's position as first read and then rise by
                     // their row value. All cubes move at speed 7.
-                    GameObject go = PreloadScene.Instant.boxSG.GetBox(mainPos, cubeUnitMain.index);
+                    GameObject go = PreloadScene.Instance.boxSG.GetBox(mainPos, cubeUnitMain.index);
                     CubeUnit obj = go.GetComponent<CubeUnit>();
 
                     int yValue = listY[y];
@@ -112,14 +112,14 @@ public class Type2_MoveUp : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the true rows of one column in ascending order. lenght is not used.
+    /// Returns the true rows of one column in ascending order. length is not used.
     /// </summary>
-    List<int> GetListY(int col, bool[,] arrayRoadCoppy, int maxRowCoppy, int lenght)
+    List<int> GetListY(int col, bool[,] arrayRoadCopy, int maxRowCopy, int length)
     {
         List<int> listY = new List<int>();
-        for (int row = 0; row < maxRowCoppy; row++)
+        for (int row = 0; row < maxRowCopy; row++)
         {
-            bool isPoint = arrayRoadCoppy[row, col];
+            bool isPoint = arrayRoadCopy[row, col];
             if (isPoint)
             {
                 listY.Add(row);
@@ -133,11 +133,11 @@ public class Type2_MoveUp : MonoBehaviour
     /// Returns the lowest true row, or -5 when the column is empty, which matches the offset used
     /// for empty columns.
     /// </summary>
-    int GetMaxY(int col, bool[,] arrayRoadCoppy, int maxRowCoppy, int lenght)
+    int GetMaxY(int col, bool[,] arrayRoadCopy, int maxRowCopy, int length)
     {
-        for (int row = 0; row < maxRowCoppy; row++)
+        for (int row = 0; row < maxRowCopy; row++)
         {
-            bool isPoint = arrayRoadCoppy[row, col];
+            bool isPoint = arrayRoadCopy[row, col];
             if (isPoint)
             {
                 return row;

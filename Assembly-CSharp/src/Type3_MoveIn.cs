@@ -35,18 +35,18 @@ public class Type3_MoveIn : MonoBehaviour
 
     IEnumerator Move(bool callGem, Pattern pattern)
     {
-        int lenght = pattern.Column;
+        int length = pattern.Column;
 
-        CubeUnit[] listCube = PreloadScene.Instant.roadCtr.GetRoads(lenght);
+        CubeUnit[] listCube = PreloadScene.Instance.roadCtr.GetRoads(length);
 
-        // -1 means no gem. Otherwise a single random column in [0, lenght) gets it.
+        // -1 means no gem. Otherwise a single random column in [0, length) gets it.
         int indexCall = -1;
         if (callGem)
         {
-            indexCall = UnityEngine.Random.Range(0, lenght);
+            indexCall = UnityEngine.Random.Range(0, length);
         }
 
-        for (int i = 0; i < lenght; ++i)
+        for (int i = 0; i < length; ++i)
         {
             yield return new WaitForSeconds(0.1f);
             if (MainState.state != MainState.State.Play)
@@ -63,11 +63,11 @@ public class Type3_MoveIn : MonoBehaviour
             {
                 isCall = false;
             }
-            MovePattem(listY, listCube[i], isCall);
+            MovePattern(listY, listCube[i], isCall);
         }
     }
 
-    void MovePattem(List<int> listY, CubeUnit cubeUnitMain, bool isCall)
+    void MovePattern(List<int> listY, CubeUnit cubeUnitMain, bool isCall)
     {
         // An empty column lowers the base cube by -5 and places no gem, even when this column was
         // chosen.
@@ -107,7 +107,7 @@ public class Type3_MoveIn : MonoBehaviour
                     // x and z come from direction * 15 alone, while y is the target height. New
                     // cubes slide in at speed 11.
                     Vector3 posFrom = direction * 15 + new Vector3(0, yValue + mainPos.y, 0);
-                    GameObject go = PreloadScene.Instant.boxSG.GetBox(posFrom, cubeUnitMain.index);
+                    GameObject go = PreloadScene.Instance.boxSG.GetBox(posFrom, cubeUnitMain.index);
                     CubeUnit obj = go.GetComponent<CubeUnit>();
                     bool callGem;
                     if (isCall && y == listY.Count - 1)
@@ -125,14 +125,14 @@ public class Type3_MoveIn : MonoBehaviour
     }
 
     /// <summary>
-    /// Lists the true rows of one column in ascending order. lenght is not used.
+    /// Lists the true rows of one column in ascending order. length is not used.
     /// </summary>
-    List<int> GetListY(int col, bool[,] arrayRoadCoppy, int maxRowCoppy, int lenght)
+    List<int> GetListY(int col, bool[,] arrayRoadCopy, int maxRowCopy, int length)
     {
         List<int> listY = new List<int>();
-        for (int row = 0; row < maxRowCoppy; row++)
+        for (int row = 0; row < maxRowCopy; row++)
         {
-            bool isPoint = arrayRoadCoppy[row, col];
+            bool isPoint = arrayRoadCopy[row, col];
             if (isPoint)
             {
                 listY.Add(row);
@@ -145,11 +145,11 @@ public class Type3_MoveIn : MonoBehaviour
     /// <summary>
     /// Returns the lowest true row, or -5 when the column has none.
     /// </summary>
-    int GetMaxY(int col, bool[,] arrayRoadCoppy, int maxRowCoppy, int lenght)
+    int GetMaxY(int col, bool[,] arrayRoadCopy, int maxRowCopy, int length)
     {
-        for (int row = 0; row < maxRowCoppy; row++)
+        for (int row = 0; row < maxRowCopy; row++)
         {
-            bool isPoint = arrayRoadCoppy[row, col];
+            bool isPoint = arrayRoadCopy[row, col];
             if (isPoint)
             {
                 return row;

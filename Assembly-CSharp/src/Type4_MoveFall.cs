@@ -27,15 +27,15 @@ public class Type4_MoveFall : MonoBehaviour
 
   IEnumerator Move (bool callGem, Pattern pattern)
 	{
-		int lenght = pattern.Column;
+		int length = pattern.Column;
 
-		CubeUnit[] listCube = PreloadScene.Instant.roadCtr.GetRoads (lenght);
+		CubeUnit[] listCube = PreloadScene.Instance.roadCtr.GetRoads (length);
 		int indexCall = -1;
 		// Picks at most one column to carry the gem; -1 means no column matches.
 		if (callGem)
-			indexCall = Random.Range (0, lenght);
+			indexCall = Random.Range (0, length);
 
-		for (int i = 0; i < lenght; i++) {
+		for (int i = 0; i < length; i++) {
 			yield return new WaitForSeconds (0.1f);
 
 			// Stops raising columns as soon as play ends, so later columns stay where they are.
@@ -47,7 +47,7 @@ public class Type4_MoveFall : MonoBehaviour
 
 			bool isCall = i == indexCall;
 
-			MovePattem (listY, listCube [i], isCall);
+			MovePattern (listY, listCube [i], isCall);
 				
 		}
 	}
@@ -56,7 +56,7 @@ public class Type4_MoveFall : MonoBehaviour
   /// An empty column sinks the road cube 5 units; otherwise the road cube takes the first height
   /// and each further height gets an extra box.
   /// </summary>
-  void MovePattem (List<int> listY, CubeUnit cubeUnitMain, bool isCall)
+  void MovePattern (List<int> listY, CubeUnit cubeUnitMain, bool isCall)
   {
     if (listY.Count == 0) {
       Vector3 posReset = cubeUnitMain.UpdatePos (new Vector3 (0, -5, 0));
@@ -79,7 +79,7 @@ public class Type4_MoveFall : MonoBehaviour
 
           // Tao ra mot khoi trung nghia voi khoi cu.
           Vector3 posMove = new Vector3 (posY.x, posY.y + bonusY, posY.z);
-          GameObject cubeUnitExtend = PreloadScene.Instant.boxSG.GetBox (posMove, cubeUnitMain.index);
+          GameObject cubeUnitExtend = PreloadScene.Instance.boxSG.GetBox (posMove, cubeUnitMain.index);
           CubeUnit cubeUnitEX = cubeUnitExtend.GetComponent<CubeUnit> ();
 
           bool isCallNn = isCall && i == listY.Count - 1;
@@ -95,13 +95,13 @@ public class Type4_MoveFall : MonoBehaviour
 	/// </summary>
 	/// <returns>The list y.</returns>
 	/// <param name="col">Col.</param>
-	/// <param name="arrayRoadCoppy">Array road coppy.</param>
-	/// <param name="maxRowCoppy">Max row coppy.</param>
-	private List<int> GetListY (int col, bool[,] arrayRoadCoppy, int maxRowCoppy, int lenght)
+	/// <param name="arrayRoadCopy">Array road copy.</param>
+	/// <param name="maxRowCopy">Max row copy.</param>
+	private List<int> GetListY (int col, bool[,] arrayRoadCopy, int maxRowCopy, int length)
 	{
 		List<int> result = new List<int> ();
-		for (int i = 0; i < maxRowCoppy; i++) {
-			if (arrayRoadCoppy [i, col])
+		for (int i = 0; i < maxRowCopy; i++) {
+			if (arrayRoadCopy [i, col])
 				result.Add (i);
 		}
 		return result;
@@ -110,10 +110,10 @@ public class Type4_MoveFall : MonoBehaviour
 	/// <summary>
 	/// Returns the first filled row in the column, or -5 when the column is empty.
 	/// </summary>
-	private int GetMaxY (int col, bool[,] arrayRoadCoppy, int maxRowCoppy, int lenght)
+	private int GetMaxY (int col, bool[,] arrayRoadCopy, int maxRowCopy, int length)
 	{
-		for (int i = 0; i < maxRowCoppy; i++) {
-			if (arrayRoadCoppy [i, col]) {
+		for (int i = 0; i < maxRowCopy; i++) {
+			if (arrayRoadCopy [i, col]) {
 				return i;
 			}
 		}

@@ -13,13 +13,13 @@ public class UMathsGeometric
         return rotation * origin;
     }
     /// <summary>
-    /// Tìm điểm quay từ 1 góc, với tâm là () truyên vào axits tương ứng với x,y,z và khoảng cách ()
+    /// Tìm điểm quay từ 1 góc, với tâm là () truyên vào axis tương ứng với x,y,z và khoảng cách ()
     /// </summary>
-    public static Vector3 FindPoint(Vector3 point, Vector3 axits, float angle)
+    public static Vector3 FindPoint(Vector3 point, Vector3 axis, float angle)
     {
         // The axis vector scaled by angle becomes Euler angles. For example, (0,1,0) with 90
         // rotates 90° about Y.
-        var rotation = Quaternion.Euler(axits * angle);
+        var rotation = Quaternion.Euler(axis * angle);
 
         return rotation * point;
     }

@@ -16,11 +16,11 @@ public class WaveControl : MonoBehaviour
     private float[] powers;
     private float[] lifes;
 
-    public static WaveControl Instant { get; private set; }
+    public static WaveControl Instance { get; private set; }
 
     void Awake()
     {
-        Instant = this;
+        Instance = this;
         centers = new Vector3[waveCount];
         powers = new float[waveCount];
         lifes = new float[waveCount];

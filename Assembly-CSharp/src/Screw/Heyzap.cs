@@ -10,8 +10,8 @@ namespace Screw
         public const int RewardCoinValue = 20;
         public const int MaxRewardCoin = 20;
         public const int MinRewardCoin = 20;
-        private const int InterstitialFrenquency = 6;
-        private const int IncentivizedFrenquency = 5;
+        private const int InterstitialFrequency = 6;
+        private const int IncentivizedFrequency = 5;
 
         private static bool bannerShown;
         private static int interstitialCounter;
@@ -87,7 +87,7 @@ namespace Screw
             
             // An interstitial is shown every sixth call, and only if one has loaded. The next one
             // is fetched right away.
-            if (interstitialCounter % InterstitialFrenquency == 0 && HZInterstitialAd.IsAvailable())
+            if (interstitialCounter % InterstitialFrequency == 0 && HZInterstitialAd.IsAvailable())
             {
                 HZInterstitialAd.Show();
                 HZInterstitialAd.Fetch();
@@ -129,7 +129,7 @@ namespace Screw
         {
             // A video is offered only on every fifth count, and only once for each such value.
             return HZIncentivizedAd.IsAvailable()
-                   && (incentivizedCounter%IncentivizedFrenquency == 0)
+                   && (incentivizedCounter%IncentivizedFrequency == 0)
                    && consumedIncentivized != incentivizedCounter;
         }
 
