@@ -44,10 +44,10 @@ public class BestScoreCtrl : MonoBehaviour
 	void OnEnable ()
 	{
 		// Waits until the end of the frame so preferred widths are known before layout.
-		StartCoroutine (X ());
+		StartCoroutine (UpdatePositionAtEndOfFrame ());
 	}
 
-	IEnumerator X ()
+	IEnumerator UpdatePositionAtEndOfFrame ()
 	{
 		yield return new WaitForEndOfFrame ();
 		UpdatePosition ();

@@ -64,43 +64,43 @@ public class CircleCreater : MonoBehaviour
     {
         if (Random.value > 0.5f)
         {
-            var go_Instan = Instantiate(cubeUnit1);
-            go_Instan.transform.SetParent(roadControl);
+            var cube = Instantiate(cubeUnit1);
+            cube.transform.SetParent(roadControl);
 
             // Placed at R - 0.5 so the unit-deep block spans from R - 1 to R, matching near and
             // far.
             Vector3 pos = Quaternion.Euler(0, i * 2 * degree, 0) * ((R - 0.5f) * Vector3.forward);
-            go_Instan.transform.position = pos;
+            cube.transform.position = pos;
             // Facing the origin makes every block's forward axis point inward.
-            go_Instan.transform.LookAt(Vector3.zero);
+            cube.transform.LookAt(Vector3.zero);
             if (Random.value > 0.5f)
             {
                 // A random flip about the facing axis varies the look without moving the block.
-                go_Instan.transform.Rotate(new Vector3(0, 0, 180f), Space.Self);
+                cube.transform.Rotate(new Vector3(0, 0, 180f), Space.Self);
             }
 
-            go_Instan.GetComponent<CubeUnit>().index = i;
-            go_Instan.name = i.ToString();
+            cube.GetComponent<CubeUnit>().index = i;
+            cube.name = i.ToString();
         }
         else
         {
 
-            var go_Instan = Instantiate(cubeUnit2);
-            go_Instan.transform.SetParent(roadControl);
+            var cube = Instantiate(cubeUnit2);
+            cube.transform.SetParent(roadControl);
 
             Vector3 pos = Quaternion.Euler(0, i * 2 * degree, 0) * ((R - 0.5f) * Vector3.forward);
-            go_Instan.transform.position = pos;
-            go_Instan.transform.LookAt(Vector3.zero);
+            cube.transform.position = pos;
+            cube.transform.LookAt(Vector3.zero);
             if (Random.value > 0.5f)
             {
-                go_Instan.transform.Rotate(new Vector3(0, 0, 180f), Space.Self);
+                cube.transform.Rotate(new Vector3(0, 0, 180f), Space.Self);
             }
 
             // Template 2 is also turned to face outward.
-            go_Instan.transform.Rotate(new Vector3(0, 180f, 0), Space.Self);
+            cube.transform.Rotate(new Vector3(0, 180f, 0), Space.Self);
 
-            go_Instan.GetComponent<CubeUnit>().index = i;
-            go_Instan.name = i.ToString();
+            cube.GetComponent<CubeUnit>().index = i;
+            cube.name = i.ToString();
         }
     }
 }

@@ -44,7 +44,7 @@ public class ColorController : MonoBehaviour {
 
 		SetColor (index);
 		// Starts with _FogLerp at 0; FadeGame later ramps it to 1.
-		Set (0);
+		SetFogLerp (0);
 	}
 
 	/// <summary>
@@ -119,16 +119,16 @@ public class ColorController : MonoBehaviour {
 		// Over duration (0.3 s) the fog blend goes 0 to 1; with a 0.1 s frame, steps are 0, 0.33,
 		// 0.67.
 		while (timer < duration) {
-			Set (timer / duration);
+			SetFogLerp (timer / duration);
 			timer += Time.deltaTime;
 			yield return null;
 		}
 
 		// The loop stops below 1, so the end value is set exactly here.
-		Set (1f);
+		SetFogLerp (1f);
 	}
 
-	private void Set(float value){
+	private void SetFogLerp(float value){
 		vegetableMat.SetFloat ("_FogLerp", value);
 		mainMat.SetFloat ("_FogLerp", value);
 		fogEyeMat.SetFloat ("_FogLerp", value);

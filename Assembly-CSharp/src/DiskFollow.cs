@@ -35,8 +35,8 @@ public class DiskFollow : MonoBehaviour {
 	private Transform InstantNewDisk(){
 		
 		// Spawned below the track so new disks stay out of view until placed.
-		GameObject Obj = Instantiate (diskPrefab, new Vector3 (0, -5, 0), Quaternion.identity);
-		Transform newTran = Obj.transform;
+		GameObject disk = Instantiate (diskPrefab, new Vector3 (0, -5, 0), Quaternion.identity);
+		Transform newTran = disk.transform;
 		newTran.SetParent (transform);
 		return newTran;
 	}

@@ -28,12 +28,12 @@ public class FontCacher : MonoBehaviour
     /// Caches glyphs at the size scaled by the canvas scale factor, so text rendered at that scale
     /// is ready ahead of use.
     /// </summary>
-    System.Collections.IEnumerator Cache(CacheFont font)
+    System.Collections.IEnumerator Cache(CacheFont cache)
     {
         // The scale factor is read when the coroutine starts, which is during Start, so later
         // changes to the scale are not covered.
         var scaleFactor = GetComponent<Canvas>().scaleFactor;
-        font.font.RequestCharactersInTexture(font.characters, (int)(font.size * scaleFactor), font.style);
+        cache.font.RequestCharactersInTexture(cache.characters, (int)(cache.size * scaleFactor), cache.style);
         yield return null;
     }
 }

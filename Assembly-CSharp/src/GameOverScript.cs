@@ -101,7 +101,7 @@ public class GameOverScript : MonoBehaviour {
     void EvenMidRestart()
     {
         MainState.StatePlay();
-        SameDirect();
+        ResetForNewRound();
         PreloadScene.Instance.roadCtr.StartCallEnemy();
 
         gameObject.SetActive(false);
@@ -110,12 +110,12 @@ public class GameOverScript : MonoBehaviour {
     void EvenMidHome()
     {
         MainState.StateHome();
-        SameDirect();
+        ResetForNewRound();
         MenuScript.Menu.ResetPanel();
         MenuScript.Menu.inGameScript.ResetScore();
     }
 
-    void SameDirect()
+    void ResetForNewRound()
     {
         PreloadScene.Instance.evenCtr.OpenPlayScene();
         PreloadScene.Instance.boxSG.ResetListBox();

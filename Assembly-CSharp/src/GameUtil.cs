@@ -231,7 +231,7 @@ public class GameUtil {
 	                                           float duration, 
 	                                           System.Func<float, float> easeFunc){
 		
-		float preAlphaCounter = 0f;
+		float preAngleCounter = 0f;
 		
 		float t = 0f;
 		while (t < duration){
@@ -240,10 +240,10 @@ public class GameUtil {
 			t = Mathf.Min (duration, t);
 			var d = Mathf.Min ( easeFunc ( t / duration), 1f);
 			var angleCounter = deltaAngle * d;
-			float da = angleCounter - preAlphaCounter;
+			float da = angleCounter - preAngleCounter;
 			
 			
-			preAlphaCounter  = angleCounter;
+			preAngleCounter  = angleCounter;
 			
 			// Rotates around the object's own world origin, i.e. in place.
 			obj.transform.RotateAround(obj.transform.TransformPoint(Vector3.zero), axis, da);

@@ -20,7 +20,7 @@ public class GetPattem {
 
 		for (int i = 0; i < 112; i++) {
 			
-			if (Have (i) == false) {	
+			if (IsEasy (i) == false) {	
 				listHard.Add (i);
 			}
 		}
@@ -30,7 +30,7 @@ public class GetPattem {
 		listHardSave = new List<int> (listHard);
 	}
 
-	private static bool Have(int i){
+	private static bool IsEasy(int i){
 
 		for (int j = 0; j < listEasy.Count; j++) {
 			if (i == listEasy [j]) {
@@ -76,14 +76,14 @@ public class GetPattem {
 		}
 
 		// Drawing without replacement means no pattern repeats until the set is used up.
-		int oo = UnityEngine.Random.Range (0, listEasy.Count);
+		int index = UnityEngine.Random.Range (0, listEasy.Count);
 
-		int obj = listEasy [oo];
+		int id = listEasy [index];
 
 
-		listEasy.RemoveAt (oo);
+		listEasy.RemoveAt (index);
 
-		return obj;
+		return id;
 	}
 
 	private static int GetHard(){
@@ -92,12 +92,12 @@ public class GetPattem {
 			listHard = new List<int> (listHardSave); 
 		}
 
-		int oo = UnityEngine.Random.Range (0, listHard.Count);
+		int index = UnityEngine.Random.Range (0, listHard.Count);
 
-		int obj = listHard [oo];
+		int id = listHard [index];
 
-		listHard.RemoveAt (oo);
+		listHard.RemoveAt (index);
 
-		return obj;
+		return id;
 	}
 }

@@ -63,17 +63,17 @@ public class HeroScrollCtrl : MonoBehaviour
 
 		foreach(var g in hippoSource.characters)
 		{
-            GameObject i = Instantiate(g);
+            GameObject item = Instantiate(g);
             
-			items.Add(i);
+			items.Add(item);
 
-			i.transform.SetParent(transform);
-			i.transform.localScale = OriginalItemScale;
+			item.transform.SetParent(transform);
+			item.transform.localScale = OriginalItemScale;
 			// For example, with distance 2 the third item starts at x = 4.
-			i.transform.localPosition = SelectedPos + new Vector3((items.Count - 1) * distance, 0, 0);
-			i.transform.rotation = Quaternion.Euler(itemRotation);
-			i.layer = gameObject.layer;
-            i.GetComponent<ItemCtrl>().Index = items.Count - 1;
+			item.transform.localPosition = SelectedPos + new Vector3((items.Count - 1) * distance, 0, 0);
+			item.transform.rotation = Quaternion.Euler(itemRotation);
+			item.layer = gameObject.layer;
+            item.GetComponent<ItemCtrl>().Index = items.Count - 1;
         }
 
         SetSelectedItemWithActiveCharacter(sound : false);
@@ -316,7 +316,7 @@ public class HeroScrollCtrl : MonoBehaviour
 			{
 				if(selectedItem.GetComponent<ItemCtrl>().id.Equals("CHARACTER_1"))
 				{
-					return GetRandomItemTexture();
+					return GetRandomUnlockedItem();
 				}
 				return selectedItem.GetComponent<ItemCtrl>();
 			}
@@ -324,20 +324,20 @@ public class HeroScrollCtrl : MonoBehaviour
 		}
     }
 
-    private ItemCtrl GetRandomItemTexture()
+    private ItemCtrl GetRandomUnlockedItem()
 	{
 		int index = 0;
-		ItemCtrl dc = null;
+		ItemCtrl item = null;
 
 		// Loops forever unless some character other than "CHARACTER_1" is unlocked.
 		do
 		{
 			index = Random.Range (0, items.Count);
-			dc = items [index].GetComponent<ItemCtrl> ();
+			item = items [index].GetComponent<ItemCtrl> ();
 		}
-		while(dc.id.Equals("CHARACTER_1") || !Settings.IsCharacterUnlocked(dc.id));
+		while(item.id.Equals("CHARACTER_1") || !Settings.IsCharacterUnlocked(item.id));
 
-		return dc;
+		return item;
 	}
 
     /// <summary>

@@ -17,30 +17,30 @@ public class LaguageMenu : MonoBehaviour {
     void BuildMenu()
     {
         var supportedLanguages = source.supportedLanguages();
-        GameObject tmp = null;
+        GameObject template = null;
 
         foreach (Transform t in transform)
         {
             if (t.gameObject.name == "_tmp")
             {
-                tmp = t.gameObject;
+                template = t.gameObject;
                 break;
             }
         }
-        // Throws if no child is named "_tmp", since tmp stays null.
-        var rect = tmp.GetComponent<RectTransform>().rect;
+        // Throws if no child is named "_tmp", since template stays null.
+        var rect = template.GetComponent<RectTransform>().rect;
         float h = rect.height;
-        var posY = tmp.GetComponent<RectTransform>().anchoredPosition;
+        var pos = template.GetComponent<RectTransform>().anchoredPosition;
 
         foreach (var l in supportedLanguages)
         {
             // Clones are stacked downward by one template height each. For example, with h=40 and
             // a start y of 0, they sit at 0, -40, -80.
-            var it = Instantiate(tmp);
+            var it = Instantiate(template);
             it.name = l.ToString();
             it.transform.SetParent(transform);
             it.GetComponent<Text>().text = l.ToString();
-            it.GetComponent<RectTransform>().anchoredPosition = posY;
+            it.GetComponent<RectTransform>().anchoredPosition = pos;
             // Scale is forced back to one after reparenting, so the parent's scale does not shrink
             // the clone.
             it.GetComponent<RectTransform>().localScale = Vector3.one;
@@ -54,10 +54,10 @@ public class LaguageMenu : MonoBehaviour {
             button.onClick.AddListener(delegate { OnSelectLanguage(lang); });
 
 
-            posY.y = posY.y - h;
+            pos.y = pos.y - h;
         }
 
-        tmp.SetActive(false);
+        template.SetActive(false);
     }
 
     public void OnSelectLanguage(SystemLanguage lang)

@@ -7,7 +7,7 @@ public class Localizer {
 
 	public static void Initialize()
 	{
-		language = Something (Application.systemLanguage);
+		language = FoldLanguage (Application.systemLanguage);
 		LocalizeSource.Instance.Language = language;
 		LocalizeMessage.Instance.Language = language;
 	}
@@ -16,7 +16,7 @@ public class Localizer {
 	/// Folds all Chinese variants into Chinese, so ChineseSimplified looks up Chinese entries;
 	/// other languages pass through unchanged.
 	/// </summary>
-	private static SystemLanguage Something( SystemLanguage lang )
+	private static SystemLanguage FoldLanguage( SystemLanguage lang )
 	{
 		if (lang == SystemLanguage.ChineseTraditional || lang == SystemLanguage.ChineseSimplified || lang == SystemLanguage.Chinese) {
 			return SystemLanguage.Chinese;
@@ -32,7 +32,7 @@ public class Localizer {
 		}
 
 		set{
-			language = Something (value);
+			language = FoldLanguage (value);
 			LocalizeSource.Instance.Language = language;
 			LocalizeMessage.Instance.Language = language;
 		}

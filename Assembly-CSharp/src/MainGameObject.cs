@@ -11,9 +11,9 @@ public class MainGameObject : MonoBehaviour
 	void Awake()
 	{
 		// Treats the size as a 1080x1920 height and turns it into a half-width: 9.6 gives 5.4.
-		float height = Camera.main.orthographicSize / 1920.0f * 1080.0f;
+		float halfWidth = Camera.main.orthographicSize / 1920.0f * 1080.0f;
 		// Keeps that half-width on any screen: 5.4 at 1080x2340 gives 11.7.
-		Camera.main.orthographicSize = height / Screen.width * Screen.height;
+		Camera.main.orthographicSize = halfWidth / Screen.width * Screen.height;
 		main = this;
 		SetPlayerTrans();
 	}

@@ -576,12 +576,12 @@ public class MainMenuCtrl : MonoBehaviour
     // Invoke when touch share twitter icons
     public void OnTouch_TwiterBtn()
     {
-        string message;
+        string imagePath;
         // take screen shot
-        ScreenCapture.Save("screenshot.png", out message);
+        ScreenCapture.Save("screenshot.png", out imagePath);
 
         // invoke share dialog to share the score and the screenshot
-        Twitter.Tweet(Twitter.ServiceType.Twitter, ShareMessage.Instance.GetShareMessage(scoreValue), message, 0.5f, 0);
+        Twitter.Tweet(Twitter.ServiceType.Twitter, ShareMessage.Instance.GetShareMessage(scoreValue), imagePath, 0.5f, 0);
     }
     #endregion
 }

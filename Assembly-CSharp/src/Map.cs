@@ -22,7 +22,7 @@ public static class Map {
 		TextAsset binAsset = Resources.Load(fileMapPath) as TextAsset;
 
         StringReader reader = new StringReader(binAsset.text);
-		List<string> mapTest = new List<string>();
+		List<string> mapLines = new List<string>();
 		using (reader)
         {
             string line = string.Empty;
@@ -32,11 +32,11 @@ public static class Map {
                     
 		            // ObjectMap reads the lines only in its constructor, so the list can be
 		            // cleared and reused.
-		            listObjectMap.Add(new ObjectMap(mapTest));
-		            mapTest.Clear();
+		            listObjectMap.Add(new ObjectMap(mapLines));
+		            mapLines.Clear();
                 }
                 else{
-                    mapTest.Add(line);
+                    mapLines.Add(line);
                 }
             }
         }
@@ -79,8 +79,8 @@ public class ObjectMap{
 				continue;
 			}
 			// Other lines are "row col"; tokens after the second are ignored.
-			string[] line = stringMap[i].Split(' ');
-			arrayMap[i] =  new Vector2( int.Parse(line[0]),int.Parse(line[1]) );
+			string[] tokens = stringMap[i].Split(' ');
+			arrayMap[i] =  new Vector2( int.Parse(tokens[0]),int.Parse(tokens[1]) );
 			
 		}
 
@@ -89,9 +89,9 @@ public class ObjectMap{
 		// Sizes are the largest index plus one: cells (0,0) and (3,2) give bool[4,3].
 		arrayRoad = new bool[maxRow + 1,maxCol + 1];
 
-		foreach(Vector2 tem in arrayMap){
-			if(tem.x >= 0)
-				arrayRoad[(int)tem.x,(int)tem.y] = true;
+		foreach(Vector2 cell in arrayMap){
+			if(cell.x >= 0)
+				arrayRoad[(int)cell.x,(int)cell.y] = true;
 		}
 	}
 

@@ -35,22 +35,22 @@ public class MeshMaker : MonoBehaviour {
 
         Mesh cubeMesh = new Mesh();
 
-        // Each Get call draws a fresh 0.01–0.04 offset, so every corner drifts forward by its own
+        // Each RandomZOffset call draws a fresh 0.01–0.04 offset, so every corner drifts forward by its own
         // amount and no two cubes match.
-        Vector3 topLeft = new Vector3(-scaleIn, 0.5f, 0.5f + Get);
-        Vector3 topRight = new Vector3(scaleIn - x, 0.5f, 0.5f + Get);
-        Vector3 topDownRight = new Vector3(scaleIn, 0.5f - y, 0.5f + Get);
-        Vector3 topDownLeft = new Vector3(scaleIn + roundZ, 0.5f, 0.5f - z + Get);
+        Vector3 topLeft = new Vector3(-scaleIn, 0.5f, 0.5f + RandomZOffset);
+        Vector3 topRight = new Vector3(scaleIn - x, 0.5f, 0.5f + RandomZOffset);
+        Vector3 topDownRight = new Vector3(scaleIn, 0.5f - y, 0.5f + RandomZOffset);
+        Vector3 topDownLeft = new Vector3(scaleIn + roundZ, 0.5f, 0.5f - z + RandomZOffset);
 
-        Vector3 topBackRight = new Vector3(scale, 0.5f, -0.5f + Get);
-        Vector3 topBackLeft = new Vector3(-scale, 0.5f, -0.5f + Get);
+        Vector3 topBackRight = new Vector3(scale, 0.5f, -0.5f + RandomZOffset);
+        Vector3 topBackLeft = new Vector3(-scale, 0.5f, -0.5f + RandomZOffset);
 
         //down layout
-        Vector3 downBackLeft = new Vector3(-scale, -0.5f, -0.5f + Get);
-        Vector3 downFrontLeft = new Vector3(-scaleIn, -0.5f, 0.5f + Get);
+        Vector3 downBackLeft = new Vector3(-scale, -0.5f, -0.5f + RandomZOffset);
+        Vector3 downFrontLeft = new Vector3(-scaleIn, -0.5f, 0.5f + RandomZOffset);
 
-        Vector3 downFrontRight = new Vector3(scaleIn, -0.5f, 0.5f + Get);
-        Vector3 downBackRight = new Vector3(scale, -0.5f, -0.5f + Get);
+        Vector3 downFrontRight = new Vector3(scaleIn, -0.5f, 0.5f + RandomZOffset);
+        Vector3 downBackRight = new Vector3(scale, -0.5f, -0.5f + RandomZOffset);
 
         // Each corner is repeated once per triangle that uses it, so no vertex is shared and
         // RecalculateNormals gives flat faces instead of smoothed ones.
@@ -89,9 +89,7 @@ public class MeshMaker : MonoBehaviour {
 
     public void MakeCube01(float scale, float scaleIn)
     {
-        // This local hides the field of the same name; the last line of the method stores it into
-        // the field.
-        Mesh cubeMesh01 = new Mesh();
+        Mesh cubeMesh = new Mesh();
         Vector3 topLeft = new Vector3(-scaleIn, 0.5f, 0.5f);
         Vector3 topRight = new Vector3(scaleIn, 0.5f, 0.5f);
         Vector3 topDownRight = new Vector3(scale, 0.5f, -0.5f);
@@ -104,7 +102,7 @@ public class MeshMaker : MonoBehaviour {
         Vector3 downFrontRight = new Vector3(scaleIn, -0.5f, 0.5f);
         Vector3 downBackRight = new Vector3(scale, -0.5f, -0.5f);
 
-        cubeMesh01.vertices = new Vector3[]{
+        cubeMesh.vertices = new Vector3[]{
             topLeft, topLeft, topLeft, topLeft,
             topRight, topRight, topRight, topRight, topRight, topRight,
             topDownRight, topDownRight, topDownRight,
@@ -115,15 +113,15 @@ public class MeshMaker : MonoBehaviour {
             downBackRight, downBackRight, downBackRight, downBackRight, downBackRight
         };
         // Same index layout as MakeCube02; both rely on the identical 36-vertex order.
-        cubeMesh01.triangles = new int[] { 0, 4, 13, 14, 5, 10, 1, 23, 6, 24, 27, 7, 28, 31, 8, 32, 11, 9, 2, 18, 25, 3, 15, 19, 16, 12, 33, 17, 34, 20, 26, 21, 29, 22, 35, 30 };
-        cubeMesh01.RecalculateBounds();
-        cubeMesh01.RecalculateNormals();
-        this.cubeMesh01 = cubeMesh01;
+        cubeMesh.triangles = new int[] { 0, 4, 13, 14, 5, 10, 1, 23, 6, 24, 27, 7, 28, 31, 8, 32, 11, 9, 2, 18, 25, 3, 15, 19, 16, 12, 33, 17, 34, 20, 26, 21, 29, 22, 35, 30 };
+        cubeMesh.RecalculateBounds();
+        cubeMesh.RecalculateNormals();
+        cubeMesh01 = cubeMesh;
     }
 
     public void MakeCube02(float scale, float scaleIn)
     {
-        Mesh cubeMesh02 = new Mesh();
+        Mesh cubeMesh = new Mesh();
         Vector3 topLeft = new Vector3(-scaleIn, 0.5f, 0.5f);
         Vector3 topRight = new Vector3(scaleIn, 0.5f, 0.5f);
         Vector3 topDownRight = new Vector3(scale, 0.5f, -0.5f);
@@ -136,7 +134,7 @@ public class MeshMaker : MonoBehaviour {
         Vector3 downFrontRight = new Vector3(scaleIn, -0.5f, 0.5f);
         Vector3 downBackRight = new Vector3(scale, -0.5f, -0.5f);
 
-        cubeMesh02.vertices = new Vector3[]{
+        cubeMesh.vertices = new Vector3[]{
             topLeft, topLeft, topLeft, topLeft,
             topRight, topRight, topRight, topRight, topRight, topRight,
             topDownRight, topDownRight, topDownRight,
@@ -146,16 +144,16 @@ public class MeshMaker : MonoBehaviour {
             downFrontRight, downFrontRight, downFrontRight, downFrontRight,
             downBackRight, downBackRight, downBackRight, downBackRight, downBackRight
         };
-        cubeMesh02.triangles = new int[] { 0, 4, 13, 14, 5, 10, 1, 23, 6, 24, 27, 7, 28, 31, 8, 32, 11, 9, 2, 18, 25, 3, 15, 19, 16, 12, 33, 17, 34, 20, 26, 21, 29, 22, 35, 30 };
-        cubeMesh02.RecalculateBounds();
-        cubeMesh02.RecalculateNormals();
-        this.cubeMesh02 = cubeMesh02;
+        cubeMesh.triangles = new int[] { 0, 4, 13, 14, 5, 10, 1, 23, 6, 24, 27, 7, 28, 31, 8, 32, 11, 9, 2, 18, 25, 3, 15, 19, 16, 12, 33, 17, 34, 20, 26, 21, 29, 22, 35, 30 };
+        cubeMesh.RecalculateBounds();
+        cubeMesh.RecalculateNormals();
+        cubeMesh02 = cubeMesh;
     }
 
     /// <summary>
     /// Returns a new random value on every read, not one value per cube.
     /// </summary>
-    float Get
+    float RandomZOffset
     {
         get { return Random.Range(0.01f, 0.04f);}
     }
@@ -164,24 +162,24 @@ public class MeshMaker : MonoBehaviour {
     {
         float angle = Mathf.Atan(0.5f * (scale - scaleIn));
         float roundZ = z * Mathf.Sin(angle);
-        Mesh cubeMesh02 = new Mesh();
+        Mesh cubeMesh = new Mesh();
 
-        Vector3 topLeft = new Vector3(-scaleIn, 0.5f, 0.5f + Get);
-        Vector3 topRight = new Vector3(scaleIn - x, 0.5f, 0.5f + Get);
-        Vector3 topDownRight = new Vector3(scaleIn, 0.5f- y, 0.5f + Get);
-        Vector3 topDownLeft = new Vector3(scaleIn + roundZ, 0.5f, 0.5f - z + Get);
+        Vector3 topLeft = new Vector3(-scaleIn, 0.5f, 0.5f + RandomZOffset);
+        Vector3 topRight = new Vector3(scaleIn - x, 0.5f, 0.5f + RandomZOffset);
+        Vector3 topDownRight = new Vector3(scaleIn, 0.5f- y, 0.5f + RandomZOffset);
+        Vector3 topDownLeft = new Vector3(scaleIn + roundZ, 0.5f, 0.5f - z + RandomZOffset);
 
-        Vector3 topBackRight = new Vector3(scale, 0.5f, -0.5f + Get);
-        Vector3 topBackLeft = new Vector3(-scale, 0.5f, -0.5f + Get);
+        Vector3 topBackRight = new Vector3(scale, 0.5f, -0.5f + RandomZOffset);
+        Vector3 topBackLeft = new Vector3(-scale, 0.5f, -0.5f + RandomZOffset);
 
         //down layout
-        Vector3 downBackLeft = new Vector3(-scale, -0.5f, -0.5f + Get);
-        Vector3 downFrontLeft = new Vector3(-scaleIn, -0.5f, 0.5f + Get);
+        Vector3 downBackLeft = new Vector3(-scale, -0.5f, -0.5f + RandomZOffset);
+        Vector3 downFrontLeft = new Vector3(-scaleIn, -0.5f, 0.5f + RandomZOffset);
 
-        Vector3 downFrontRight = new Vector3(scaleIn, -0.5f, 0.5f + Get);
-        Vector3 downBackRight = new Vector3(scale, -0.5f, -0.5f + Get);
+        Vector3 downFrontRight = new Vector3(scaleIn, -0.5f, 0.5f + RandomZOffset);
+        Vector3 downBackRight = new Vector3(scale, -0.5f, -0.5f + RandomZOffset);
 
-        cubeMesh02.vertices = new Vector3[]{
+        cubeMesh.vertices = new Vector3[]{
 
             topLeft, topLeft, topLeft, topLeft,
             topRight, topRight, topRight, topRight,
@@ -197,13 +195,13 @@ public class MeshMaker : MonoBehaviour {
             // base down
             topRight, topDownRight, topDownLeft
         };
-        cubeMesh02.triangles = new int[] { 0, 4, 19, 20, 5, 12, 21, 13, 16, 1, 30, 6, 7, 31, 8, 9, 32, 35, 17, 14, 39, 40, 15, 10, 11, 36, 41, 2, 22, 25, 3, 26, 33, 27, 37, 34, 28, 42, 38, 23, 18, 43, 24, 44, 29, 45, 46, 47 };
-        cubeMesh02.RecalculateBounds();
-        cubeMesh02.RecalculateNormals();
-        cubeMesh2 = cubeMesh02;
+        cubeMesh.triangles = new int[] { 0, 4, 19, 20, 5, 12, 21, 13, 16, 1, 30, 6, 7, 31, 8, 9, 32, 35, 17, 14, 39, 40, 15, 10, 11, 36, 41, 2, 22, 25, 3, 26, 33, 27, 37, 34, 28, 42, 38, 23, 18, 43, 24, 44, 29, 45, 46, 47 };
+        cubeMesh.RecalculateBounds();
+        cubeMesh.RecalculateNormals();
+        cubeMesh2 = cubeMesh;
 
         // The first argument is the cubeMesh01 field, set by MakeCube01, which ran before this
         // call.
-        PreloadScene.Instance.SetCubeMesh(cubeMesh01, this.cubeMesh02, cubeMesh1, cubeMesh2);
+        PreloadScene.Instance.SetCubeMesh(cubeMesh01, cubeMesh02, cubeMesh1, cubeMesh2);
     }
 }

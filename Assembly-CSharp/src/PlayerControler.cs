@@ -179,11 +179,11 @@ public class PlayerControler : MonoBehaviour {
 			}
 		}
 		 
-		Vector3 vector = new Vector3 (directOnLand.x*speed * dt, step, (directOnLand.z*speed * dt));
+		Vector3 move = new Vector3 (directOnLand.x*speed * dt, step, (directOnLand.z*speed * dt));
 
-		translate = vector;  
-		transform.LookAt (transform.position + vector);
-		transform.Translate (vector, Space.World); 
+		translate = move;  
+		transform.LookAt (transform.position + move);
+		transform.Translate (move, Space.World); 
 	}
 
 	void CallLand(float thisStep){
@@ -209,12 +209,12 @@ public class PlayerControler : MonoBehaviour {
 			
 		foreach (ContactPoint contact in collision.contacts){
 			
-			Vector3 aa = collision.gameObject.transform.position;
+			Vector3 blockPos = collision.gameObject.transform.position;
 
-			// A contact is deadly if it is side-on, away from the foot height and on the Which
-			// side, or if it pushes down (hitting from below).
+			// A contact is deadly if it is side-on, away from the foot height and the player has not
+			// passed the block, or if it pushes down (hitting from below).
 			if (contact.normal != Vector3.up 
-				&& (Mathf.Abs (contact.point.y - (transform.position.y - 0.5f*scale)) > 0.05f && !Which (transform.position, aa))
+				&& (Mathf.Abs (contact.point.y - (transform.position.y - 0.5f*scale)) > 0.05f && !HasPassed (transform.position, blockPos))
 				|| contact.normal.y < -0.5f) {
 				
 				if (!isGameover) {
@@ -296,13 +296,13 @@ public class PlayerControler : MonoBehaviour {
 		}
 	}
 		
-	bool Which (Vector3 aa, Vector3 bb){
+	bool HasPassed (Vector3 position, Vector3 target){
 
-		// cc is bb turned 90° about y; the sign of its dot with aa says which side of bb the
-		// player is on.
-		Vector3 cc = new Vector3 (-bb.z, 0, bb.x);
+		// side is target turned 90° about y; the sign of its dot with position says which side of
+		// target the player is on.
+		Vector3 side = new Vector3 (-target.z, 0, target.x);
 
-		float dot = Vector3.Dot (cc, aa);
+		float dot = Vector3.Dot (side, position);
 
 		return dot > 0;
 	}

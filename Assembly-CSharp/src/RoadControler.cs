@@ -159,9 +159,9 @@ public class RoadControler : MonoBehaviour
 
     private void ReNewIndex()
     {
-        // Which compares the player with the cube it is heading for; once the player has passed
+        // HasPassed compares the player with the cube it is heading for; once the player has passed
         // it, the index moves on by one.
-        if (Which(player.position, listChild[index].position))
+        if (HasPassed(player.position, listChild[index].position))
         {
             index = RotateIndex(index);
             // During warm-up no patterns are started, so the call point and maxIndex move along
@@ -202,13 +202,13 @@ public class RoadControler : MonoBehaviour
     }
 
     /// <summary>
-    /// The sign of the dot product with bb turned 90 degrees about Y tells which side of the line
-    /// from the origin through bb the point aa lies on.
+    /// The sign of the dot product with target turned 90 degrees about Y tells which side of the
+    /// line from the origin through target the point position lies on.
     /// </summary>
-    bool Which(Vector3 aa, Vector3 bb)
+    bool HasPassed(Vector3 position, Vector3 target)
     {
-        Vector3 p1 = new Vector3(-bb.z, 0, bb.x);
-        return Vector3.Dot(p1, aa) > 0;
+        Vector3 side = new Vector3(-target.z, 0, target.x);
+        return Vector3.Dot(side, position) > 0;
     }
 
     public CubeUnit[] GetRoads(int length)

@@ -83,17 +83,17 @@ public class Settings
     {
         return PlayerPrefs.HasKey(key);
     }
-    public static void SetSound(int index)
+    public static void SetSound(int value)
     {
-        PlayerPrefs.SetInt("sound", index);
+        PlayerPrefs.SetInt("sound", value);
     }
     public static int GetSound()
     {
         return PlayerPrefs.GetInt("sound", 1);
     }
-    public static void SetTimePlay(int index)
+    public static void SetTimePlay(int value)
     {
-        PlayerPrefs.SetInt("timeplay", index);
+        PlayerPrefs.SetInt("timeplay", value);
     }
     public static int GetTimePlay()
     {
@@ -108,9 +108,9 @@ public class Settings
             return PlayerPrefs.GetInt("timeplay");
         }
     }
-    public static void SetTimeAds(int index)
+    public static void SetTimeAds(int value)
     {
-        PlayerPrefs.SetInt("timeads", index);
+        PlayerPrefs.SetInt("timeads", value);
     }
     public static int GetTimeAds()
     {
@@ -147,14 +147,14 @@ public class Settings
 
 	public static bool UpdateBestScore (int best)
 	{
-		int best_ = GetBestScore ();
-		if (best > best_)
+		int currentBest = GetBestScore ();
+		if (best > currentBest)
     {
         SetInt (KEY_BEST_SCORE, best);
         }
         // Returns true only for a strict new record. Equal scores are neither written nor
         // reported.
-        return best > best_;
+        return best > currentBest;
 	}
 
 	public static int GetBestScore ()

@@ -52,12 +52,12 @@ public class ShareMessage : ScriptableObject {
 	}
 	private string GetMessage(SystemLanguage lang, RuntimePlatform platform )
 	{
-		Message English = null;
+		Message english = null;
 		Message localized = null;
 		// English is remembered as a fallback, and the first entry matching lang ends the search.
 		foreach (Message item in messages) {
 			if (item.language == SystemLanguage.English) {
-				English = item;
+				english = item;
 			}
 			if (item.language == lang) {
 				localized = item;
@@ -65,7 +65,7 @@ public class ShareMessage : ScriptableObject {
 			}
 		}
 		// If neither lang nor English is listed, localized is null here.
-		localized = localized == null ? English : localized;				
+		localized = localized == null ? english : localized;				
 		if (platform == RuntimePlatform.Android) {
 			return localized.androidMessage;
 		} else {

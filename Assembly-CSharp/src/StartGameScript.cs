@@ -54,8 +54,8 @@ public class StartGameScript : MonoBehaviour
     /// </summary>
     void SoundClick()
     {
-        int temp = Settings.GetSound();
-        if (temp == 0)
+        int sound = Settings.GetSound();
+        if (sound == 0)
         {
             soundImage.sprite = soundOff;
             Settings.SetSound(1);
@@ -73,8 +73,8 @@ public class StartGameScript : MonoBehaviour
     /// </summary>
     void StartCheckSound()
     {
-        int temp = Settings.GetSound();
-        if (temp == 0)
+        int sound = Settings.GetSound();
+        if (sound == 0)
         {
             soundImage.sprite = soundOn;
             MainAudio.Main.MuteSound(true);

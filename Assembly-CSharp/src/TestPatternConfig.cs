@@ -33,12 +33,12 @@ public class TestPatternConfig
         configs.Clear();
         string str = System.IO.File.ReadAllText(System.IO.Path.Combine(UnityEngine.Application.dataPath, filename));
         StringReader reader = new StringReader(str);
-        string temp;
-        while ((temp = reader.ReadLine()) != null)
+        string line;
+        while ((line = reader.ReadLine()) != null)
         {
             // A line with no '=' or with more than one '=' splits into a count other than 2 and is
             // skipped.
-            string[] keyValue = temp.Split('=');
+            string[] keyValue = line.Split('=');
             if (keyValue.Length == 2)
             {
                 // Each key may appear only once, because Dictionary.Add throws on a repeated key.

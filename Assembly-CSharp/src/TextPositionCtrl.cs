@@ -12,7 +12,7 @@ public class TextPositionCtrl : MonoBehaviour
 
     void OnEnable ()
     {
-        StartCoroutine (X ());
+        StartCoroutine (UpdateIconXAtEndOfFrame ());
     }
 
     void UpdateIconX()
@@ -23,7 +23,7 @@ public class TextPositionCtrl : MonoBehaviour
         icon.anchoredPosition = anchPos;
     }
 
-    IEnumerator X()
+    IEnumerator UpdateIconXAtEndOfFrame()
     { // fix position
         // Waits a frame end so the layout has computed the preferred width.
         yield return new WaitForEndOfFrame ();

@@ -15,7 +15,7 @@ public class Type3_MoveIn : MonoBehaviour
     /// Picks the pattern from the current score. Move(Pattern, bool) takes a pattern chosen by the
     /// caller.
     /// </summary>
-    [System.Obsolete("Use MoveUpCubes (Pattern pattern, bool callGem) instead")]
+    [System.Obsolete("Use Move (Pattern pattern, bool callGem) instead")]
     public int MoveUpCubes(bool callGem)
     {
         Pattern pattern = PatternStrategy.Instance.GetPattern(MainMenuCtrl.scoreValue);

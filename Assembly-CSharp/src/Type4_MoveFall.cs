@@ -68,9 +68,9 @@ public class Type4_MoveFall : MonoBehaviour
           int location = listY [i];
           Vector3 posY = cubeUnitMain.UpdatePos (new Vector3 (0, location, 0));
           // Only the topmost block of the chosen column gets the gem flag.
-          bool isCallNn = isCall && i == listY.Count - 1;
+          bool callGem = isCall && i == listY.Count - 1;
 
-          cubeUnitMain.StartMove (posY, 7, false, isCallNn);
+          cubeUnitMain.StartMove (posY, 7, false, callGem);
         } else {
           int location = listY [i];
           // Extra boxes are placed from the cube's position read before its first move, not from
@@ -79,11 +79,11 @@ public class Type4_MoveFall : MonoBehaviour
 
           // Tao ra mot khoi trung nghia voi khoi cu.
           Vector3 posMove = new Vector3 (posY.x, posY.y + bonusY, posY.z);
-          GameObject cubeUnitExtend = PreloadScene.Instance.boxSG.GetBox (posMove, cubeUnitMain.index);
-          CubeUnit cubeUnitEX = cubeUnitExtend.GetComponent<CubeUnit> ();
+          GameObject extraBox = PreloadScene.Instance.boxSG.GetBox (posMove, cubeUnitMain.index);
+          CubeUnit extraCube = extraBox.GetComponent<CubeUnit> ();
 
-          bool isCallNn = isCall && i == listY.Count - 1;
-          cubeUnitEX.StartMove (posY, 15, false, isCallNn);
+          bool callGem = isCall && i == listY.Count - 1;
+          extraCube.StartMove (posY, 15, false, callGem);
         }
       }
     }

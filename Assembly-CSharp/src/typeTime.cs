@@ -13,22 +13,22 @@ public static class typeTime
   /// </summary>
   public static void LoadMap ()
   {
-    TextAsset _data = Resources.Load (fileMapPath) as TextAsset;
+    TextAsset mapAsset = Resources.Load (fileMapPath) as TextAsset;
 
-    StringReader data = new StringReader (_data.text);
+    StringReader reader = new StringReader (mapAsset.text);
 
 
     List<string> stringMap = new List<string> ();
 
-    using (data) {
+    using (reader) {
       string inputLine = string.Empty;
-      while ((inputLine = data.ReadLine()) != null) {
+      while ((inputLine = reader.ReadLine()) != null) {
         if (inputLine == "typeBrick/ typeMove / timeOver")
           break;
         stringMap.Add (inputLine);
       }
     }
-    data.Close ();
+    reader.Close ();
     //save data mapgame
     getObjectMap = new ObjectType (stringMap);
   }

@@ -54,20 +54,20 @@ namespace Actions
         /// <summary>
         /// Thực thi nhiểu animaction lần lượt
         /// </summary>
-        public static IEnumerator Sequence(params BaseAction[] act1)
+        public static IEnumerator Sequence(params BaseAction[] acList)
         {
             // Runs the actions in order. When one finishes, the next one's first step runs in that
             // same frame, so no idle frame separates them.
             int i = 0;
-            while (i < act1.Length)
+            while (i < acList.Length)
             {
-                BaseAction act = act1[i];
+                BaseAction act = acList[i];
                 while (!act.IsDone())
                 {
                     act.Step();
-                    if (act.IsDone() && i + 1 < act1.Length)// tránh idex out of rang
+                    if (act.IsDone() && i + 1 < acList.Length)// tránh idex out of rang
                     {
-                        act = act1[++i];
+                        act = acList[++i];
                         act.Step();
                     }
                     yield return 0;
@@ -196,14 +196,14 @@ namespace Actions
         {
             float percent = 0;
             float speed = 1f / time;
-            Vector3 deltaAngle = fromAngle;
+            Vector3 currentAngle = fromAngle;
             while (percent < 1)
             {
                 percent += speed * Time.deltaTime;
                 // Eases like MoveTo. Euler angles lerp per component with no wraparound, so 350 to
                 // 10 passes through 180.
-                deltaAngle = Vector3.Lerp(deltaAngle, toAngle, percent);
-                origin.localEulerAngles = deltaAngle;
+                currentAngle = Vector3.Lerp(currentAngle, toAngle, percent);
+                origin.localEulerAngles = currentAngle;
 
                 yield return 0;
             }
