@@ -28,24 +28,24 @@ public static class Program
     /// <summary>One command of the start: wait, tap, drag, key, click, pause, resume, native.</summary>
     public static void Command(string line)
     {
-        string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         float x = Screen.width / 2f, y = Screen.height / 2f;
-        switch (w[0])
+        switch (words[0])
         {
-            case "wait": Host.Run(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+            case "wait": Host.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
             case "tap": Host.Tap(x, y); break;
             case "drag":
-                float dx = float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture);
+                float dx = float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
                 Host.Press(x, y); Host.Step();
                 for (int i = 1; i <= 5; i++) { Host.Move(x + dx * i / 5, y); Host.Step(); }
                 Host.Release(); Host.Step();
                 break;
-            case "key": Host.Key(Enum.Parse<KeyCode>(w[1])); Host.Step(); break;
-            case "click": Click(w[1], w[2]); Host.Step(); break;
+            case "key": Host.Key(Enum.Parse<KeyCode>(words[1])); Host.Step(); break;
+            case "click": Click(words[1], words[2]); Host.Step(); break;
             case "pause": Host.SendApplicationPause(true); break;
             case "resume": Host.SendApplicationPause(false); break;
-            case "native": Scenes.Named["Bootstrap"].GetComponent<Bootstrap>().OnNativeMessage(w[1]); break;
-            default: throw new ArgumentException("unknown command " + w[0]);
+            case "native": Scenes.Named["Bootstrap"].GetComponent<Bootstrap>().OnNativeMessage(words[1]); break;
+            default: throw new ArgumentException("unknown command " + words[0]);
         }
     }
 

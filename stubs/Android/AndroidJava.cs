@@ -16,11 +16,11 @@ namespace UnityEngine
 
         static void Log(string what, object[] args)
         {
-            string line = "android: " + what + (args == null ? "" : "(" + string.Join(", ", args.Select(Show)) + ")");
+            string line = "android: " + what + (args == null ? "" : "(" + string.Join(", ", args.Select(Format)) + ")");
             Calls.Add(line);
             Console.WriteLine(line);
         }
-        static string Show(object a) => a switch { null => "null", AndroidJavaObject o => o.className, AndroidJavaProxy p => p.javaInterface.className, _ => a.ToString() };
+        static string Format(object a) => a switch { null => "null", AndroidJavaObject o => o.className, AndroidJavaProxy p => p.javaInterface.className, _ => a.ToString() };
 
         /// <summary>The answer of a typed call: the file bridge's directories are real folders; anything else is the type's default.</summary>
         static T Answer<T>(string member)

@@ -83,14 +83,14 @@ namespace Heyzap
         public static void ShowWithOptions(HZBannerShowOptions options)
         {
             Debug.Log("ads: HZBannerAd.ShowWithOptions(" + options.Position + ")");
-            Set(true);
+            SetVisible(true);
         }
 
-        public static void Hide() { Debug.Log("ads: HZBannerAd.Hide()"); Set(false); }
+        public static void Hide() { Debug.Log("ads: HZBannerAd.Hide()"); SetVisible(false); }
 
-        public static void Destroy() { Debug.Log("ads: HZBannerAd.Destroy()"); Set(false); }
+        public static void Destroy() { Debug.Log("ads: HZBannerAd.Destroy()"); SetVisible(false); }
 
-        static void Set(bool show)
+        static void SetVisible(bool show)
         {
             if (visible == show) return;
             visible = show;

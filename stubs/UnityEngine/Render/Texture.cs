@@ -57,8 +57,8 @@ namespace UnityEngine
                 for (int x = 0; x < width; x++)
                 {
                     Color c = pixels[y * width + x];
-                    raw[i++] = B(c.r); raw[i++] = B(c.g); raw[i++] = B(c.b);
-                    if (alpha) raw[i++] = B(c.a);
+                    raw[i++] = ToByte(c.r); raw[i++] = ToByte(c.g); raw[i++] = ToByte(c.b);
+                    if (alpha) raw[i++] = ToByte(c.a);
                 }
             }
             var z = new MemoryStream();
@@ -66,7 +66,7 @@ namespace UnityEngine
             var png = new MemoryStream();
             png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
             var head = new byte[13];
-            BE(head, 0, (uint)width); BE(head, 4, (uint)height);
+            WriteBigEndian(head, 0, (uint)width); WriteBigEndian(head, 4, (uint)height);
             head[8] = 8; head[9] = (byte)(alpha ? 6 : 2);
             Chunk(png, "IHDR", head);
             Chunk(png, "IDAT", z.ToArray());
@@ -74,13 +74,13 @@ namespace UnityEngine
             return png.ToArray();
         }
 
-        static byte B(float v) => (byte)Math.Clamp((int)MathF.Round(v * 255f), 0, 255);
-        static void BE(byte[] b, int at, uint v) { b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v; }
+        static byte ToByte(float v) => (byte)Math.Clamp((int)MathF.Round(v * 255f), 0, 255);
+        static void WriteBigEndian(byte[] b, int at, uint v) { b[at] = (byte)(v >> 24); b[at + 1] = (byte)(v >> 16); b[at + 2] = (byte)(v >> 8); b[at + 3] = (byte)v; }
 
         static void Chunk(Stream s, string type, byte[] data)
         {
             var buf = new byte[data.Length + 12];
-            BE(buf, 0, (uint)data.Length);
+            WriteBigEndian(buf, 0, (uint)data.Length);
             Encoding.ASCII.GetBytes(type, 0, 4, buf, 4);
             data.CopyTo(buf, 8);
             uint crc = 0xFFFFFFFF;
@@ -89,7 +89,7 @@ namespace UnityEngine
                 crc ^= buf[i];
                 for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320u & (uint)-(int)(crc & 1));
             }
-            BE(buf, data.Length + 8, ~crc);
+            WriteBigEndian(buf, data.Length + 8, ~crc);
             s.Write(buf, 0, buf.Length);
         }
     }
