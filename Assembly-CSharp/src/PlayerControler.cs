@@ -302,9 +302,7 @@ public class PlayerControler : MonoBehaviour {
 		// target the player is on.
 		Vector3 side = new Vector3 (-target.z, 0, target.x);
 
-		float dot = Vector3.Dot (side, position);
-
-		return dot > 0;
+		return Vector3.Dot (side, position) > 0;
 	}
 
 
